@@ -31,7 +31,7 @@ public class DialogTop5
 		{
 			float time = times[i];
 			string name = names[i];
-			string s = GameStateScript.getTimeAsString(time);
+			string s = TimeTools.getTimeAsString(time);
 			if (!(time > 0))
 			{
 				s = string.Empty;

@@ -30,7 +30,7 @@ public class HighScores : MonoBehaviour
         float time = getTime(levelId, carType);
         if (time > 0)
         {
-            return GameStateScript.getTimeAsString(time);
+            return TimeTools.getTimeAsString(time);
         }
         return null;
     }
@@ -43,7 +43,7 @@ public class HighScores : MonoBehaviour
         // getBestTime returns 0 when no car has a time, so 0 means "no result".
         if (time == 0.0f) return null;
 
-        return GameStateScript.getTimeAsString(time);
+        return TimeTools.getTimeAsString(time);
     }
 
     /// <summary>
@@ -420,4 +420,53 @@ public class HighScores : MonoBehaviour
         if (GameData.isDemoRelease()) return "ds" + id;
         return "s" + id;
     }
+}
+
+/// <summary>
+/// One level's saved results: time and medal per truck, and the Top 5 rows. Fresh values mean
+/// "nothing yet".
+/// </summary>
+[System.Serializable]
+public class SavedResult
+{
+    /// <summary>
+    /// The same counts as HighScores' private CAR_AMOUNT and TOP_AMOUNT.
+    /// </summary>
+    private static int CAR_AMOUNT = 5;
+    private static int TOP_AMOUNT = 5;
+
+    public float[] times;
+    public int[] medals;
+    public String[] topNames;
+    public float[] topTimes;
+    public int[] topCars;
+
+    public SavedResult()
+    {
+        times = new float[CAR_AMOUNT];
+        medals = new int[CAR_AMOUNT];
+        // Medal code 3 is "no medal", as HighScores.load uses for a missing key.
+        for (int f = 0; f < CAR_AMOUNT; f++)
+        {
+            medals[f] = 3;
+        }
+        topNames = new String[TOP_AMOUNT];
+        for (int f = 0; f < TOP_AMOUNT; f++)
+        {
+            topNames[f] = String.Empty;
+        }
+        topTimes = new float[TOP_AMOUNT];
+        topCars = new int[TOP_AMOUNT];
+    }
+}
+
+/// <summary>
+/// The Top 5 place of the last qualifying run, waiting for its name.
+/// </summary>
+[System.Serializable]
+public class CurrentHighScore
+{
+    public int position;
+    public bool isPending;
+    public int levelId;
 }

@@ -237,7 +237,7 @@ public class InGameUIScript : MonoBehaviour
         {
             float hsTime = highScoreTimes[i];
             string hsName = highScoreNames[i];
-            string hsStallTime = GameStateScript.getTimeAsString(hsTime);
+            string hsStallTime = TimeTools.getTimeAsString(hsTime);
             // A time of zero or less marks an empty slot. Its name and time are blanked so no rank
             // number or truck is drawn.
             if (hsTime <= 0)

@@ -44,7 +44,7 @@ public class MissionCarCrash : MonoBehaviour
         else
         {
             // The time line is only appended while the mission is running.
-            GUIInstance.text += "\nTime left: " + GameStateScript.getTimeAsString(timeLeft);
+            GUIInstance.text += "\nTime left: " + TimeTools.getTimeAsString(timeLeft);
         }
     }
 }
