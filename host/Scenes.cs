@@ -84,7 +84,7 @@ public class Scenes
 		setHeader(campaign);
 
 		CarMenuHandler car = carMenu.AddComponent<CarMenuHandler>();
-		car.mainMenu = levelMenu;
+		car.mainMenu = mainMenu;
 		car.gameState = gameState;
 		setHeader(car);
 
