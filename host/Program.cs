@@ -11,6 +11,7 @@ public class Program
 {
 	public static int SETTLE_FRAMES = 10;
 	public static int MAX_WAIT_FRAMES = 600;
+	public static int DOWNLOAD_SECONDS = 10;
 
 	public static void Main(string[] args)
 	{
@@ -95,13 +96,19 @@ public class Program
 		}
 	}
 
-	// Runs frames until the controls shown differ from those before the action (a reply from a server may take a while), then a few more.
+	// Runs frames until the controls shown differ from those before the action and no reply from a server is awaited, then a few more.
 	public static void waitForChange()
 	{
 		string before = screen();
 		Engine.Frame();
 		for (int i = 0; i < MAX_WAIT_FRAMES && !Engine.quit && screen() == before; i++)
 		{
+			Engine.Frame();
+		}
+		DateTime end = DateTime.Now.AddSeconds(DOWNLOAD_SECONDS);
+		while (Engine.Downloading && DateTime.Now < end && !Engine.quit)
+		{
+			System.Threading.Thread.Sleep(10);
 			Engine.Frame();
 		}
 		wait(SETTLE_FRAMES);

@@ -116,6 +116,12 @@ namespace UnityEngine
 			Application.isLoadingLevel = false;
 		}
 
+		// True while a coroutine waits for a WWW download.
+		public static bool Downloading
+		{
+			get { return coroutines.Exists(c => c.routine.Current is WWW www && !www.isDone); }
+		}
+
 		// Input through the stand-in: a key pressed for the next frame, and held axes and buttons (a button is an axis that is not 0).
 		public static void PressKey(KeyCode key)
 		{
