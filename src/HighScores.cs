@@ -10,8 +10,8 @@ public class HighScores : MonoBehaviour
     /// order in save/load needs a new value.
     /// </summary>
     private static int saveVersion = 8;
-    private static int CAR_AMOUNT = 5;
-    private static int TOP_AMOUNT = 5;
+    public static int CAR_AMOUNT = 5;
+    public static int TOP_AMOUNT = 5;
     private static int[] MEDAL_SCORES = new int[]
 	{
 		1000,
@@ -429,12 +429,6 @@ public class HighScores : MonoBehaviour
 [System.Serializable]
 public class SavedResult
 {
-    /// <summary>
-    /// The same counts as HighScores' private CAR_AMOUNT and TOP_AMOUNT.
-    /// </summary>
-    private static int CAR_AMOUNT = 5;
-    private static int TOP_AMOUNT = 5;
-
     public float[] times;
     public int[] medals;
     public String[] topNames;
@@ -443,20 +437,20 @@ public class SavedResult
 
     public SavedResult()
     {
-        times = new float[CAR_AMOUNT];
-        medals = new int[CAR_AMOUNT];
+        times = new float[HighScores.CAR_AMOUNT];
+        medals = new int[HighScores.CAR_AMOUNT];
         // Medal code 3 is "no medal", as HighScores.load uses for a missing key.
-        for (int f = 0; f < CAR_AMOUNT; f++)
+        for (int f = 0; f < HighScores.CAR_AMOUNT; f++)
         {
             medals[f] = 3;
         }
-        topNames = new String[TOP_AMOUNT];
-        for (int f = 0; f < TOP_AMOUNT; f++)
+        topNames = new String[HighScores.TOP_AMOUNT];
+        for (int f = 0; f < HighScores.TOP_AMOUNT; f++)
         {
             topNames[f] = String.Empty;
         }
-        topTimes = new float[TOP_AMOUNT];
-        topCars = new int[TOP_AMOUNT];
+        topTimes = new float[HighScores.TOP_AMOUNT];
+        topCars = new int[HighScores.TOP_AMOUNT];
     }
 }
 

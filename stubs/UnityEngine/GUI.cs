@@ -53,9 +53,9 @@ namespace UnityEngine
 			pendingClicks = new HashSet<int>();
 			slides = pendingSlides;
 			pendingSlides = new Dictionary<int, float>();
-			foreach (KeyValuePair<int, string> typed in pendingTypes)
-				types[typed.Key] = typed.Value;
-			pendingTypes.Clear();
+			// A typed text is one edit: the field returns it in the next pass only, then shows what the script passes in.
+			types = pendingTypes;
+			pendingTypes = new Dictionary<int, string>();
 		}
 
 		public static void BeginScript()
