@@ -96,8 +96,7 @@ public class Scenes
 		HelpMenuHandler help = helpMenu.AddComponent<HelpMenuHandler>();
 		help.mainMenu = mainMenu;
 		help.helpTextures = texs("help", 4);
-		help.headerImage = tex("headerImage", 512, 128);
-		help.headerBg = tex("headerBg", 1024, 128);
+		setHeader(help);
 
 		GameObject menuManager = new GameObject("MenuManager");
 		MenuManager manager = menuManager.AddComponent<MenuManager>();
@@ -107,19 +106,8 @@ public class Scenes
 		manager.skin = new GUISkin();
 	}
 
-	public static void setHeader(CampaignMenuHandler menu)
-	{
-		menu.headerImage = tex("headerImage", 512, 128);
-		menu.headerBg = tex("headerBg", 1024, 128);
-	}
-
-	public static void setHeader(CarMenuHandler menu)
-	{
-		menu.headerImage = tex("headerImage", 512, 128);
-		menu.headerBg = tex("headerBg", 1024, 128);
-	}
-
-	public static void setHeader(SetupMenuHandler menu)
+	// Every menu's header pictures; the menus share no type that holds them.
+	public static void setHeader(dynamic menu)
 	{
 		menu.headerImage = tex("headerImage", 512, 128);
 		menu.headerBg = tex("headerBg", 1024, 128);
@@ -175,7 +163,9 @@ public class Scenes
 		InGameUIScript ui = addInGameUI(gameState);
 		PraiseScript praise = gameState.AddComponent<PraiseScript>();
 		praise.texPraises = texs("praise", 3);
-		gameState.AddComponent<AudioSource>().clip = clip("checkpoint", 0.5f);
+		AudioSource checkpointSound = gameState.AddComponent<AudioSource>();
+		checkpointSound.clip = clip("checkpoint", 0.5f);
+		checkpointSound.playOnAwake = false;
 
 		GameObject announcer = new GameObject("Announcer");
 		announcer.AddComponent<AudioSource>();
@@ -189,6 +179,7 @@ public class Scenes
 		state.announcer = announcerAudio;
 
 		GameObject truck = new GameObject("CarChassis");
+		truck.tag = "Player";
 		Rigidbody body = truck.AddComponent<Rigidbody>();
 		body.mass = 1500;
 		truck.AddComponent<BoxCollider>().radius = 2;

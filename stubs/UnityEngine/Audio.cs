@@ -22,11 +22,19 @@ namespace UnityEngine
 		private float playStart;
 		private float playLength;
 		public AudioClip lastOneShot;
+		public bool playOnAwake = true;
 
 		// Playing lasts the clip's length (at its pitch) unless it loops.
 		public bool isPlaying
 		{
 			get { return playing && (loop || Time.time < playStart + playLength); }
+		}
+
+		// A source that has its clip as it wakes starts playing, unless playOnAwake is off.
+		private void Awake()
+		{
+			if (playOnAwake)
+				Play();
 		}
 
 		public void Play()

@@ -19,7 +19,7 @@ namespace UnityEngine
 		private static List<Invocation> invocations = new List<Invocation>();
 		private static List<Destruction> destructions = new List<Destruction>();
 		private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		private static HashSet<Collider> overlaps = new HashSet<Collider>();
+		private static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 		private static int pendingLevel = -1;
 
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -64,12 +64,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 				destroyNow(go);
-			objects.Clear();
-			behaviours.Clear();
-			coroutines.Clear();
-			invocations.Clear();
-			destructions.Clear();
-			overlaps.Clear();
+			clearScene();
 			Application.loadedLevel = index;
 			levelLoadTime = gameTime;
 			waking = new List<Behaviour>();
@@ -97,16 +92,23 @@ namespace UnityEngine
 			return sceneNames.IndexOf(name);
 		}
 
-		public static void Reset()
+		private static void clearScene()
 		{
-			sceneNames.Clear();
-			sceneBuilders.Clear();
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
 			invocations.Clear();
 			destructions.Clear();
 			overlaps.Clear();
+			waitingForActive.Clear();
+		}
+
+		// Forgets the scenes and all state, for a new start in the same process.
+		public static void Reset()
+		{
+			sceneNames.Clear();
+			sceneBuilders.Clear();
+			clearScene();
 			keysDown.Clear();
 			keysHeld.Clear();
 			axes.Clear();
@@ -191,11 +193,19 @@ namespace UnityEngine
 			}
 		}
 
+		// A behaviour added during this frame (in another's Start, say) gets its Start before its first update.
 		private static void callAll(string method)
 		{
 			foreach (Behaviour b in behaviours.ToArray())
 				if (b.isActiveAndEnabled)
+				{
+					if (!b.started)
+					{
+						b.started = true;
+						sendMessage(b, "Start", null);
+					}
 					sendMessage(b, method, null);
+				}
 		}
 
 		// Calls a message method (private ones too) on one behaviour, if it has it; a parameterless method takes no argument.
@@ -423,7 +433,7 @@ namespace UnityEngine
 			c.destroyed = true;
 			behaviours.Remove(c as Behaviour);
 			if (c is Collider col)
-				overlaps.Remove(col);
+				overlaps.RemoveWhere(pair => ReferenceEquals(pair.Item1, col) || ReferenceEquals(pair.Item2, col));
 		}
 
 		internal static void invoke(MonoBehaviour target, string method, float delay)
@@ -481,13 +491,13 @@ namespace UnityEngine
 					if (!trigger.isTrigger || trigger.gameObject == rb.gameObject)
 						continue;
 					bool inside = Vector3.Distance(own.transform.position, trigger.transform.position) <= own.radius + trigger.radius;
-					if (inside && overlaps.Add(trigger))
+					if (inside && overlaps.Add((own, trigger)))
 					{
 						SendMessageToObject(rb.gameObject, "OnTriggerEnter", trigger);
 						SendMessageToObject(trigger.gameObject, "OnTriggerEnter", own);
 					}
 					else if (!inside)
-						overlaps.Remove(trigger);
+						overlaps.Remove((own, trigger));
 				}
 			}
 		}

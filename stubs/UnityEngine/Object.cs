@@ -140,6 +140,8 @@ namespace UnityEngine
 				if (activeSelf == value)
 					return;
 				activeSelf = value;
+				if (value)
+					Engine.objectActivated();
 				foreach (Component c in components.ToArray())
 					if (c is Behaviour b)
 						b.updateEnabledState();
