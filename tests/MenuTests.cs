@@ -80,9 +80,9 @@ public class MenuTests
 	public void activateGame()
 	{
 		Play.start();
-		int port = freePort();
+		int port = Play.freePort();
 		string url = GameData.WEB_LIS_CHECK_URL;
-		using (Process server = webServer(port, "1.0"))
+		using (Process server = Play.webServer(port, "1.0"))
 		{
 			try
 			{
@@ -114,9 +114,9 @@ public class MenuTests
 	[Fact]
 	public void updateCheck()
 	{
-		int port = freePort();
+		int port = Play.freePort();
 		string versionUrl = GameData.WEB_VERSION_URL;
-		using (Process server = webServer(port, "2.5"))
+		using (Process server = Play.webServer(port, "2.5"))
 		{
 			try
 			{
@@ -188,7 +188,7 @@ public class MenuTests
 	public void licenceServerAnswers()
 	{
 		Play.start();
-		int port = freePort();
+		int port = Play.freePort();
 		string reply = null;
 		string query = null;
 		string url = GameData.WEB_LIS_CHECK_URL;
@@ -213,7 +213,7 @@ public class MenuTests
 				Play.click("Activate Game");
 			}
 			Assert.Equal("?name=Ann+Doe&email=ann%40example.com&key=K+1%262&mhash=" + WebUtility.UrlEncode(CPS.calculateMachineHash()), query);
-			GameData.WEB_LIS_CHECK_URL = "http://127.0.0.1:" + freePort() + "/activate";
+			GameData.WEB_LIS_CHECK_URL = "http://127.0.0.1:" + Play.freePort() + "/activate";
 			Assert.Contains("Network error", send());
 		}
 		finally
@@ -253,7 +253,7 @@ public class MenuTests
 	public void activationDialogs()
 	{
 		Play.start();
-		int port = freePort();
+		int port = Play.freePort();
 		int requests = 0;
 		ManualResetEventSlim held = new ManualResetEventSlim();
 		string url = GameData.WEB_LIS_CHECK_URL;
@@ -401,29 +401,6 @@ public class MenuTests
 	{
 		typeof(VersionUpdater).GetField("isUpdateDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, done);
 		typeof(VersionUpdater).GetField("needsUpdate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
-	private static int freePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
-
-	// The web server stand-in, built next to the tests (tests/bin/CONFIG/TFM -> stubs/WebServer/bin/CONFIG/TFM).
-	private static Process webServer(int port, string version)
-	{
-		string dir = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
-		string tfm = Path.GetFileName(dir);
-		string config = Path.GetFileName(Path.GetDirectoryName(dir));
-		string dll = Path.GetFullPath(Path.Combine(dir, "../../../../stubs/WebServer/bin", config, tfm, "WebServer.dll"));
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " " + version);
-		info.RedirectStandardOutput = true;
-		Process server = Process.Start(info);
-		Assert.StartsWith("listening", server.StandardOutput.ReadLine());
-		return server;
 	}
 
 	// Answers every request with the body that reply gives for its query.

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -134,5 +137,28 @@ public class Play
 		until(() => GameStateScript.main.isInResultScreen());
 		Engine.SetAxis("Nitro1", 0);
 		frames(10);
+	}
+
+	public static int freePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	// The web server stand-in, built next to the tests (tests/bin/CONFIG/TFM -> stubs/WebServer/bin/CONFIG/TFM).
+	public static Process webServer(int port, string version)
+	{
+		string dir = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+		string tfm = Path.GetFileName(dir);
+		string config = Path.GetFileName(Path.GetDirectoryName(dir));
+		string dll = Path.GetFullPath(Path.Combine(dir, "../../../../stubs/WebServer/bin", config, tfm, "WebServer.dll"));
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " " + version);
+		info.RedirectStandardOutput = true;
+		Process server = Process.Start(info);
+		Assert.StartsWith("listening", server.StandardOutput.ReadLine());
+		return server;
 	}
 }

@@ -416,15 +416,11 @@ public class WorldTests
 	public void pressPageCheck()
 	{
 		Play.start();
-		int port = freePort();
-		string bin = AppContext.BaseDirectory.TrimEnd('/');
-		string dll = Path.GetFullPath(Path.Combine(bin, "../../../../stubs/WebServer/bin", Path.GetFileName(Path.GetDirectoryName(bin)), Path.GetFileName(bin), "WebServer.dll"));
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", dll + " " + port + " 1.0") { RedirectStandardOutput = true };
-		using (Process server = Process.Start(info))
+		int port = Play.freePort();
+		using (Process server = Play.webServer(port, "1.0"))
 		{
 			try
 			{
-				server.StandardOutput.ReadLine(); // listening
 				WebRunCheck check = new GameObject("RunCheck").AddComponent<WebRunCheck>();
 				check.check("http://127.0.0.1:" + port + "/press");
 				Assert.True(check.isChecking());
@@ -441,7 +437,7 @@ public class WorldTests
 		}
 		// No server answers: a net error, and no run either.
 		WebRunCheck offline = new GameObject("OfflineCheck").AddComponent<WebRunCheck>();
-		offline.check("http://127.0.0.1:" + freePort() + "/press");
+		offline.check("http://127.0.0.1:" + Play.freePort() + "/press");
 		Play.until(() => !offline.isChecking());
 		Assert.True(offline.wasNetError());
 		Assert.False(offline.isOKToRun());
@@ -616,14 +612,5 @@ public class WorldTests
 	private static bool playing(AudioClip clip)
 	{
 		return sources(clip).Any(s => s.isPlaying);
-	}
-
-	private static int freePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
 	}
 }
