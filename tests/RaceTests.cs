@@ -72,6 +72,17 @@ public class RaceTests
 	}
 
 	// The plain finish is JobTests.race; this covers the countdown, the resets and the checkpoint progress.
+	// A level chosen, the truck chosen, a nitro run to the finish.
+	[Fact]
+	public void race()
+	{
+		Play.start();
+		Play.startRace();
+		Play.raceToFinish();
+		Assert.True(GameStateScript.main.isInResultScreen());
+		Assert.Equal(1, GameStateScript.main.playerPlace);
+	}
+
 	[Fact]
 	public void raceResets()
 	{

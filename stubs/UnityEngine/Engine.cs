@@ -142,11 +142,8 @@ namespace UnityEngine
 			realTime += FRAME_TIME;
 			gameTime += FRAME_TIME * Time.timeScale;
 			foreach (Behaviour b in behaviours.ToArray())
-				if (!b.started && b.isActiveAndEnabled)
-				{
-					b.started = true;
-					sendMessage(b, "Start", null);
-				}
+				if (b.isActiveAndEnabled)
+					start(b);
 			while (Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= gameTime + 0.0001f)
 			{
 				inFixedStep = true;
@@ -199,13 +196,17 @@ namespace UnityEngine
 			foreach (Behaviour b in behaviours.ToArray())
 				if (b.isActiveAndEnabled)
 				{
-					if (!b.started)
-					{
-						b.started = true;
-						sendMessage(b, "Start", null);
-					}
+					start(b);
 					sendMessage(b, method, null);
 				}
+		}
+
+		private static void start(Behaviour b)
+		{
+			if (b.started)
+				return;
+			b.started = true;
+			sendMessage(b, "Start", null);
 		}
 
 		// Calls a message method (private ones too) on one behaviour, if it has it; a parameterless method takes no argument.
