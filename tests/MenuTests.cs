@@ -137,6 +137,25 @@ public class MenuTests
 			}
 			finally
 			{
+				server.Kill();
+			}
+		}
+		// The same version as the game's: no update.
+		using (Process server = Play.webServer(port, "1.0"))
+		{
+			try
+			{
+				setUpdater(false);
+				string printed = output(() =>
+				{
+					Play.start();
+					Play.until(() => Play.shows("Activate Game") && !Engine.Downloading);
+				});
+				Assert.Contains("Server version = 1", printed);
+				Assert.False(Play.find<VersionUpdater>().isUpdateAvailable());
+			}
+			finally
+			{
 				GameData.WEB_VERSION_URL = versionUrl;
 				setUpdater(true);
 				server.Kill();

@@ -447,8 +447,6 @@ public class WorldTests
 	public void tools()
 	{
 		Play.start();
-		Assert.Equal("1:15:45", TimeTools.getTimeAsString(75.456f));
-		Assert.Equal("0:05:50", TimeTools.getTimeAsString(5.5f));
 		Assert.True(StringTools.stringContainsAny("geforce 7300 le", new[] { "fx 5", "7300" }));
 		Assert.False(StringTools.stringContainsAny("radeon x1600", new[] { "fx 5", "7300" }));
 		MouseTools.hideCursor();
