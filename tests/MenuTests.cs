@@ -149,7 +149,8 @@ public class MenuTests
 				string printed = output(() =>
 				{
 					Play.start();
-					Play.until(() => Play.shows("Activate Game") && !Engine.Downloading);
+					Play.until(() => !Engine.Downloading);
+					Play.frames(2);
 				});
 				Assert.Contains("Server version = 1", printed);
 				Assert.False(Play.find<VersionUpdater>().isUpdateAvailable());

@@ -134,7 +134,7 @@ public class WorldTests
 		CarScript2D car = Play.startRace();
 		Assert.Equal(0.5f, AudioListener.volume); // the level's listener takes the saved master volume
 		CarMotorAudioHandler motor = car.GetComponent<CarMotorAudioHandler>();
-		AudioSource extra = car.transform.Find("ExtraMotorSoundPlayer").audio;
+		AudioSource extra = named("ExtraMotorSoundPlayer")[0].audio;
 		Assert.Equal(motor.idleSound, car.audio.clip);
 		Assert.True(car.audio.isPlaying);
 		AnnouncerAudioHandler announcer = Play.find<AnnouncerAudioHandler>();
@@ -376,7 +376,7 @@ public class WorldTests
 		MissionCarCrash mission = new GameObject("Mission").AddComponent<MissionCarCrash>();
 		mission.worldPlayer = truck.transform;
 		mission.worldCamera = Play.find<CameraMain>().transform;
-		mission.GUITime = timePrefab.guiText;
+		mission.GUITime = timePrefab.GetComponent<GUIText>();
 		mission.startTime = 30;
 		mission.maxCrashAmount = 2;
 		mission.gameState = GameStateScript.main.gameObject;
@@ -395,7 +395,7 @@ public class WorldTests
 			parked[i].gameState = GameStateScript.main.gameObject;
 		}
 		Play.frames(2);
-		GUIText crashText = named("CrashTime(Clone)")[0].guiText;
+		GUIText crashText = named("CrashTime(Clone)")[0].GetComponent<GUIText>();
 		Assert.StartsWith("Crashed: 0/2\nTime left: 0:29:", crashText.text);
 		crash(parked[0], 12);
 		crash(parked[1], 5); // too slow to blow up
@@ -466,8 +466,8 @@ public class WorldTests
 	{
 		Play.start();
 		CarScript2D car = Play.startRace();
-		Collider terrain = new GameObject("Terrain").AddComponent<MeshCollider>();
-		Collider rock = new GameObject("Rock").AddComponent<MeshCollider>();
+		Collider terrain = new GameObject("Terrain").AddComponent<SphereCollider>();
+		Collider rock = new GameObject("Rock").AddComponent<SphereCollider>();
 		GameObject marksObject = new GameObject("SmallSkidmarks");
 		marksObject.active = false;
 		marksObject.AddComponent<MeshFilter>();

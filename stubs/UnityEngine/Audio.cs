@@ -56,16 +56,6 @@ namespace UnityEngine
 			lastOneShot = clip;
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			PlayOneShot(clip);
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			PlayClipAtPoint(clip, position, 1);
-		}
-
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			if (clip == null)

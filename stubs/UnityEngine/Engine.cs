@@ -25,14 +25,12 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
-		internal static float realTime;
 		internal static float gameTime;
 		internal static float fixedTime;
 		internal static float levelLoadTime;
 		internal static bool inFixedStep;
 
 		public static bool quit;
-		public static int frameCount;
 
 		private class Invocation
 		{
@@ -138,8 +136,6 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			frameCount++;
-			realTime += FRAME_TIME;
 			gameTime += FRAME_TIME * Time.timeScale;
 			foreach (Behaviour b in behaviours.ToArray())
 				if (b.isActiveAndEnabled)
@@ -440,11 +436,6 @@ namespace UnityEngine
 		internal static void invoke(MonoBehaviour target, string method, float delay)
 		{
 			invocations.Add(new Invocation { target = target, method = method, time = gameTime + delay });
-		}
-
-		internal static void cancelInvoke(MonoBehaviour target)
-		{
-			invocations.RemoveAll(i => i.target == target);
 		}
 
 		// A coroutine runs to its first yield at once, then one step a frame; a yielded WWW holds it until the download is done.

@@ -50,11 +50,6 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Engine.instantiate(original, null, null);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Engine.instantiate(original, position, rotation);
@@ -73,11 +68,6 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj)
 		{
 			Engine.destroy(obj, 0);
-		}
-
-		public static void DestroyObject(Object obj, float delay)
-		{
-			Engine.destroy(obj, delay);
 		}
 
 		public static Object FindObjectOfType(Type type)
@@ -125,11 +115,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool active
@@ -198,12 +183,8 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 
 	public class Component : Object
@@ -233,12 +214,8 @@ namespace UnityEngine
 		public Collider collider { get { return owner.collider; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public Camera camera { get { return owner.camera; } }
-		public Light light { get { return owner.light; } }
 		public Animation animation { get { return owner.animation; } }
 		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-		public GUIText guiText { get { return owner.guiText; } }
-		public GUITexture guiTexture { get { return owner.guiTexture; } }
 	}
 
 	public class Behaviour : Component
@@ -290,25 +267,11 @@ namespace UnityEngine
 			Engine.invoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.cancelInvoke(this);
-		}
-
 		public Coroutine StartCoroutine(string methodName)
 		{
 			return Engine.startCoroutine(this, (IEnumerator)Engine.sendMessage(this, methodName, null));
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return Engine.startCoroutine(this, routine);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class Coroutine
@@ -330,13 +293,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum Space
-	{
-		World,
-		Self
-	}
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		private Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
@@ -378,31 +335,8 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public Transform root
-		{
-			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount
-		{
-			get { return children.Count; }
-		}
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -421,11 +355,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Rotate(Vector3 eulerAngles)
 		{
 			localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
@@ -434,19 +363,6 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z)
 		{
 			Rotate(new Vector3(x, y, z));
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				Rotate(eulerAngles);
-			else
-				rotation = Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z) * rotation;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position = position + TransformDirection(translation);
 		}
 
 		public void LookAt(Transform target)
@@ -480,22 +396,5 @@ namespace UnityEngine
 				child.parent = null;
 		}
 
-		public Transform Find(string childName)
-		{
-			foreach (Transform child in children)
-				if (child.name == childName)
-					return child;
-			return null;
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
-		}
 	}
 }

@@ -3,14 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode
-	{
-		Force,
-		Impulse,
-		VelocityChange,
-		Acceleration
-	}
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
@@ -36,7 +28,7 @@ namespace UnityEngine
 			set { transform.rotation = value; }
 		}
 
-		public Vector3 worldCenterOfMass
+		private Vector3 worldCenterOfMass
 		{
 			get { return transform.TransformPoint(centerOfMass); }
 		}
@@ -84,11 +76,6 @@ namespace UnityEngine
 			AddForce(direction * explosionForce * (1 - distance / explosionRadius));
 		}
 
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-		{
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0);
-		}
-
 		public void Sleep()
 		{
 			sleeping = true;
@@ -131,12 +118,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public float radius = 0.5f;
-		public PhysicMaterial material;
-
-		public Rigidbody attachedRigidbody
-		{
-			get { return rigidbody; }
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -147,21 +128,13 @@ namespace UnityEngine
 	{
 	}
 
-	public class MeshCollider : Collider
-	{
-	}
-
 	public class PhysicMaterial : Object
 	{
 	}
 
-	public class Joint : Component
+	public class FixedJoint : Component
 	{
 		public Rigidbody connectedBody;
-	}
-
-	public class FixedJoint : Joint
-	{
 	}
 
 	public struct ContactPoint

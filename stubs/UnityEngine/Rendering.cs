@@ -8,10 +8,6 @@ namespace UnityEngine
 		public int height = 64;
 	}
 
-	public class Texture2D : Texture
-	{
-	}
-
 	public class MovieTexture : Texture
 	{
 		public bool loop;
@@ -31,7 +27,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Component

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.inFixedStep ? fixedDeltaTime : Engine.FRAME_TIME * timeScale; } }
 		public static float fixedTime { get { return Engine.fixedTime; } }
 		public static float timeSinceLevelLoad { get { return Engine.gameTime - Engine.levelLoadTime; } }
-		public static float realtimeSinceStartup { get { return Engine.realTime; } }
 	}
 
 	public enum KeyCode
@@ -58,7 +57,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
@@ -75,7 +73,7 @@ namespace UnityEngine
 				int[,] sizes = { { 800, 600 }, { 1024, 768 }, { 1280, 720 }, { 1280, 1024 }, { 1920, 1080 } };
 				Resolution[] list = new Resolution[sizes.GetLength(0)];
 				for (int i = 0; i < list.Length; i++)
-					list[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1], refreshRate = 60 };
+					list[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1] };
 				return list;
 			}
 		}
