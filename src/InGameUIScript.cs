@@ -70,12 +70,11 @@ public class InGameUIScript : MonoBehaviour
 
     void Update()
     {
-        // Enter commits the name being typed as the pending high-score name. It does this even
-        // when inputName is still null.
+        // Enter commits the name being typed as the pending high-score name, only while a
+        // high score is pending and a name was typed.
         if (Input.GetKeyDown(KeyCode.KeypadEnter) == true || Input.GetKeyDown(KeyCode.Return) == true)
         {
-            HighScores.setPendingHighScoreName(inputName);
-            InGameUIScript.savedInputName = inputName;
+            this.checkNameEnterField();
         }
     }
 

@@ -207,6 +207,9 @@ public class RaceTests
 		Assert.False(Play.shows("Race next level!") || Play.shows("medal0"));
 		Play.click("Select other level");
 		Assert.True(Play.shows("Improve Your Time") && Play.shows("Start Level"));
+		// The name offered again was stored; a Return with no place waiting for a name keeps it.
+		Play.key(KeyCode.Return);
+		Assert.Equal("Ann", HighScores.getHighScoreNames(1)[0]);
 	}
 
 	// The end of the demo and the award for gold on every level, each a dialog before the results.
