@@ -152,13 +152,13 @@ public class Scenes
 		return ui;
 	}
 
-	// One layout for every level: the truck starts at the origin facing +x, the checkpoints lie ahead of it along +x.
+	// One layout for every level: the truck starts at the origin facing -x, the first checkpoint at the start, the others ahead along -x.
 	public static void buildLevel()
 	{
 		GameObject gameState = new GameObject("gameState");
 		GameStateScript state = gameState.AddComponent<GameStateScript>();
 		state.lapAmount = 1;
-		state.playerRotation = 90;
+		state.playerRotation = -90;
 		state.medalTimes = new float[] { 4, 6, 8 };
 		InGameUIScript ui = addInGameUI(gameState);
 		PraiseScript praise = gameState.AddComponent<PraiseScript>();
@@ -257,11 +257,11 @@ public class Scenes
 
 		GameObject checkPoints = new GameObject("CheckPoints");
 		CheckPoints track = checkPoints.AddComponent<CheckPoints>();
-		track.worldObjects = new GameObject[3];
+		track.worldObjects = new GameObject[4];
 		for (int i = 0; i < track.worldObjects.Length; i++)
 		{
 			GameObject point = new GameObject("CheckPoint" + (i + 1));
-			point.transform.position = new Vector3(15 * (i + 1), 0, 0);
+			point.transform.position = new Vector3(-15 * i, 0, 0);
 			point.AddComponent<MeshRenderer>();
 			track.worldObjects[i] = point;
 		}

@@ -94,33 +94,35 @@ public class RaceTests
 		Assert.Equal(0, car.motor);
 		Assert.Equal(Vector3.zero, car.transform.position);
 		Assert.Equal(0, GameStateScript.main.currentTime);
-		Assert.Equal("CheckPoint1", car.checkPoint.name);
-		// After "go" the input drives; past the first checkpoint the second is ahead.
+		// The first checkpoint is the start: the second is ahead.
+		Assert.Equal("CheckPoint2", car.checkPoint.name);
+		// After "go" the input drives; past the second checkpoint the third is ahead.
 		Play.until(() => !GameStateScript.main.isInStartCountdown());
 		Engine.SetAxis("Nitro1", 1);
-		Play.until(() => car.transform.position.x > 20);
+		Play.until(() => car.transform.position.x < -20);
 		Engine.SetAxis("Vertical", 0);
 		Engine.SetAxis("Nitro1", 0);
 		Assert.Equal(1, car.motor);
-		Assert.Equal("CheckPoint2", car.checkPoint.name);
-		Assert.True(GameStateScript.main.currentTime > 1);
-		// Backspace: back to the checkpoint passed, stopped, without nitro, the time started over.
+		Assert.Equal("CheckPoint3", car.checkPoint.name);
+		float time = GameStateScript.main.currentTime;
+		Assert.True(time > 1);
+		// Backspace: back to the checkpoint passed, stopped, without nitro, the race time kept.
 		Play.key(KeyCode.Backspace);
-		Assert.Equal(new Vector3(15, 0, 0), car.transform.position);
+		Assert.Equal(new Vector3(-15, 0, 0), car.transform.position);
 		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
 		Assert.Equal(0, car.nitroCounter);
-		Assert.True(GameStateScript.main.currentTime < 0.1f);
+		Assert.True(GameStateScript.main.currentTime >= time);
 		// A Reset trigger: the stuck notice, then the same reset two seconds later.
 		GameObject water = new GameObject("ResetWater");
-		water.transform.position = new Vector3(22, -10, 0);
+		water.transform.position = new Vector3(-22, -10, 0);
 		water.AddComponent<SphereCollider>().isTrigger = true;
 		car.transform.position = water.transform.position;
 		Play.frames(2);
 		Assert.True(Play.shows("stuck"));
 		Play.frames(90);
-		Assert.Equal(new Vector3(22, -10, 0), car.transform.position);
+		Assert.Equal(new Vector3(-22, -10, 0), car.transform.position);
 		Play.frames(15);
-		Assert.Equal(new Vector3(15, 0, 0), car.transform.position);
+		Assert.Equal(new Vector3(-15, 0, 0), car.transform.position);
 		Assert.False(Play.shows("stuck"));
 		// R: the level loads again, from the countdown.
 		Play.key(KeyCode.R);

@@ -173,28 +173,50 @@ public class RuleTests
 		CarScript2D car = Play.startRace();
 		GameStateScript.main.lapAmount = 2;
 		CheckPoints track = Play.find<CheckPoints>();
-		Assert.Equal(0, track.tryReset());
 		Play.until(() => !GameStateScript.main.isInStartCountdown());
-		moveTo(car, 15);
 		Play.frames(20);
-		// Right after the first checkpoint a reset starts the time over.
+		// Right after the first checkpoint, the start, a reset starts the time over.
 		Assert.Equal(1, track.tryReset());
 		Play.frames(1);
 		Assert.True(GameStateScript.main.currentTime < 0.05f);
-		moveTo(car, 30);
+		moveTo(car, -15);
 		Assert.Equal(0, track.tryReset());
+		moveTo(car, -30);
 		// The last checkpoint ends the first lap: the first checkpoint is ahead again.
-		moveTo(car, 45);
+		moveTo(car, -45);
 		Assert.Equal(1, track.currentLap);
 		Assert.False(GameStateScript.main.isInResultScreen());
 		Assert.Equal("CheckPoint1", car.checkPoint.name);
-		moveTo(car, 15);
-		moveTo(car, 30);
+		moveTo(car, 0);
+		moveTo(car, -15);
+		moveTo(car, -30);
 		Assert.False(GameStateScript.main.isInResultScreen());
-		moveTo(car, 45);
+		moveTo(car, -45);
 		Assert.Equal(2, track.currentLap);
 		Assert.True(GameStateScript.main.isInResultScreen());
 		Assert.Equal(1, GameStateScript.main.resultAmount);
+	}
+
+	// On the ground the drive spins a wheel up to a cap; a reverse throttle brakes it, then turns it back.
+	[Fact]
+	public void wheelSpinCapAndBrake()
+	{
+		Play.start();
+		CarScript2D car = Play.startRace();
+		Play.until(() => !GameStateScript.main.isInStartCountdown());
+		Collision ground = new Collision();
+		ground.collider = new GameObject("Terrain").AddComponent<BoxCollider>();
+		ground.contacts = new ContactPoint[] { new ContactPoint { thisCollider = car.collBR, otherCollider = ground.collider, normal = Vector3.up } };
+		Engine.SendMessageToObject(car.collBR.gameObject, "OnCollisionStay", ground);
+		Engine.SetAxis("Vertical", 1);
+		Play.frames(100);
+		// Held near the cap of 30 forward; one step's torque may pass it.
+		Assert.InRange(car.rigidBR.angularVelocity.z, 30, 45);
+		Engine.SetAxis("Vertical", -1);
+		Play.frames(10);
+		Engine.SetAxis("Vertical", 0);
+		// Braked, then turned back up to the reverse cap of 10.
+		Assert.InRange(car.rigidBR.angularVelocity.z, -12, 0);
 	}
 
 	[Fact]

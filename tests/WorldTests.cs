@@ -264,7 +264,7 @@ public class WorldTests
 		Play.start();
 		Play.startRace();
 		Transform body = at("AICar", new Vector3(0, 0, 8));
-		body.rotation = Quaternion.Euler(0, 90, 0);
+		body.rotation = Quaternion.Euler(0, -90, 0);
 		body.gameObject.AddComponent<Rigidbody>().mass = 1500;
 		body.gameObject.AddComponent<BoxCollider>().radius = 2;
 		CarScriptAI ai = body.gameObject.AddComponent<CarScriptAI>();
@@ -289,17 +289,17 @@ public class WorldTests
 		foreach (Rigidbody wheel in wheels)
 			Engine.SendMessageToObject(wheel.gameObject, "OnCollisionStay", hit(wheel.collider, null, Vector3.up, 0));
 		// The drop onto the ground gives it some speed; on the plain stand-in it is given here.
-		body.rigidbody.velocity = new Vector3(0.5f, 0, 0);
+		body.rigidbody.velocity = new Vector3(-0.5f, 0, 0);
 		Play.frames(20);
 		Assert.Equal(0, ai.motor);
-		Assert.True(body.position.x < 1);
+		Assert.True(body.position.x > -1);
 		// Special02 lets it go on the first entry.
 		zone("Release", Vector3.zero, 1).AddComponent<Special02>().AIScript = ai;
 		Play.frames(2);
 		Assert.Equal(0, ai.raceState);
 		Assert.Equal(1, ai.motor);
 		Play.until(() => ai.raceState == 2);
-		Assert.True(body.position.x > 45 - 24); // within reach of the last checkpoint
+		Assert.True(body.position.x < -45 + 24); // within reach of the last checkpoint
 		Assert.Equal(8, body.position.z, 3); // kept in its plane
 		Play.frames(2);
 		Assert.Equal(0, ai.motor);
@@ -318,7 +318,7 @@ public class WorldTests
 		Engine.SetAxis("Vertical", 1);
 		Play.frames(15);
 		Engine.SetAxis("Vertical", 0);
-		Assert.True(truck.rigidbody.velocity.x > 1); // turned to +x by the level, then driven
+		Assert.True(truck.rigidbody.velocity.x < -1); // turned to -x by the level, then driven
 
 		GameObject nitro = zone("Nitro", truck.transform.position, 1);
 		Play.frames(2);
