@@ -12,6 +12,15 @@ public class CarScriptTires : MonoBehaviour
 	/// </summary>
 	public void OnCollisionExit(Collision collision){
 		cs = transform.parent.gameObject.GetComponent(typeof(CarScript2D)) as CarScript2D;
+		if (cs == null){
+			// The arcade truck's wheels only report the ground to its CarScript.
+			CarScript car = transform.parent.gameObject.GetComponent(typeof(CarScript)) as CarScript;
+			car.onGroundFR= false;
+			car.onGroundFL= false;
+			car.onGroundBR= false;
+			car.onGroundBL= false;
+			return;
+		}
 	    cs.steerTorque = cs.steerVelo;
 		
 		cs.onGroundFR= false;
@@ -22,6 +31,16 @@ public class CarScriptTires : MonoBehaviour
 
 	public void OnCollisionStay(Collision collision){
 		cs = transform.parent.gameObject.GetComponent(typeof(CarScript2D)) as CarScript2D;
+		if (cs == null){
+			CarScript car = transform.parent.gameObject.GetComponent(typeof(CarScript)) as CarScript;
+			foreach(ContactPoint contact in collision.contacts){
+				if (contact.thisCollider.name=="FR") car.onGroundFR=true;
+				if (contact.thisCollider.name=="FL") car.onGroundFL=true;
+				if (contact.thisCollider.name=="BR") car.onGroundBR=true;
+				if (contact.thisCollider.name=="BL") car.onGroundBL=true;
+			}
+			return;
+		}
 		
 		Vector3 carDir= this.rigidbody.velocity.normalized;
 		Vector3 wheelDir= transform.TransformDirection(Vector3.forward).normalized;

@@ -313,8 +313,9 @@ public class WorldTests
 		CarScript truck = arcadeTruck(new Vector3(0, 0, 20));
 		Play.frames(2);
 		Assert.True(Play.controls().Exists(c => c.image == truck.Needle1));
-		// No tire script of src reports wheel contact to CarScript: the test stands in for one.
-		truck.onGroundBR = truck.onGroundBL = true;
+		// The rear wheels' tire scripts report the ground to the truck.
+		foreach (Transform wheel in new[] { truck.wheelBR, truck.wheelBL })
+			Engine.SendMessageToObject(wheel.gameObject, "OnCollisionStay", hit(wheel.collider, null, Vector3.up, 0));
 		Engine.SetAxis("Vertical", 1);
 		Play.frames(15);
 		Engine.SetAxis("Vertical", 0);
@@ -343,9 +344,13 @@ public class WorldTests
 		Assert.Equal(1, count("ArcadeExplo(Clone)"));
 		Assert.True(truck.rigidbody.velocity.y > 1);
 
-		// Tilted in the air, slow: it rights itself.
-		truck.onGroundBR = truck.onGroundBL = false;
+		// Off the ground the throttle no longer drives; tilted in the air, slow: it rights itself.
+		Engine.SendMessageToObject(truck.wheelBR.gameObject, "OnCollisionExit", hit(truck.wheelBR.collider, null, Vector3.up, 0));
 		truck.rigidbody.velocity = Vector3.zero;
+		Engine.SetAxis("Vertical", 1);
+		Play.frames(5);
+		Engine.SetAxis("Vertical", 0);
+		Assert.Equal(Vector3.zero, truck.rigidbody.velocity);
 		truck.transform.Rotate(Vector3.forward * 70);
 		float tilt = truck.transform.up.y;
 		Play.frames(20);
@@ -527,6 +532,11 @@ public class WorldTests
 		chassis.gameObject.AddComponent<BoxCollider>().radius = 2;
 		CarScript truck = chassis.gameObject.AddComponent<CarScript>();
 		Transform[] wheels = addWheels(chassis);
+		foreach (Transform wheel in wheels)
+		{
+			wheel.gameObject.AddComponent<SphereCollider>();
+			wheel.gameObject.AddComponent<CarScriptTires>();
+		}
 		truck.wheelFR = wheels[0];
 		truck.wheelFL = wheels[1];
 		truck.wheelBR = wheels[2];
