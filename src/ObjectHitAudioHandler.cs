@@ -15,11 +15,11 @@ public class ObjectHitAudioHandler : MonoBehaviour
 	public static float VOLUME_SPREAD = VOLUME_AT_MAXIMUM - VOLUME_AT_MINIMUM;
 	
 	public static int MAX_PLAY_COUNT = 24;
-	public static int MAX_PLAY_REPEAT = (int)0.2f; //Seconds
+	public static float MAX_PLAY_REPEAT = 0.2f; //Seconds
 	
 	/// <summary>
 	/// The count is shared by every instance. It caps overlapping impact sounds scene-wide, and
-	/// soundPlayed releases each slot after its clip ends.
+	/// soundPlayed releases each slot after its clip ends, or OnDestroy if the object goes first.
 	/// </summary>
 	public static int playCount = 0; 
 	
@@ -28,6 +28,7 @@ public class ObjectHitAudioHandler : MonoBehaviour
 	public float multiply = 1f;
 	
 	private float lastSoundPlayed = 0;
+	private int pendingSounds = 0;
 	
 	public void OnCollisionEnter (Collision col) 
 	{
@@ -53,6 +54,7 @@ public class ObjectHitAudioHandler : MonoBehaviour
 					OneShotAudio.Play(choosenSound, col.contacts[0].point, percentageOfSpreadV, 0.05f);
 					lastSoundPlayed = Time.time;
 					playCount++;
+					pendingSounds++;
 					
 					Invoke("soundPlayed", choosenSound.length);
 				}
@@ -63,6 +65,13 @@ public class ObjectHitAudioHandler : MonoBehaviour
 	public void soundPlayed()
 	{
 		playCount--;
+		pendingSounds--;
+	}
+	
+	public void OnDestroy()
+	{
+		// A destroyed object's pending soundPlayed calls never run, so their slots are freed here.
+		playCount -= pendingSounds;
 	}
 	
 	private AudioClip getSound(float force)

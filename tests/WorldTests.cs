@@ -175,6 +175,15 @@ public class WorldTests
 		Assert.Single(sources(car.audioScript.sounds[0]));
 		Play.frames(20);
 		Assert.Equal(0, ObjectHitAudioHandler.playCount);
+		// An object destroyed before its clip ends gives its slot back.
+		ObjectHitAudioHandler crate = new GameObject("Crate").AddComponent<ObjectHitAudioHandler>();
+		crate.sounds = car.audioScript.sounds;
+		Play.frames(1);
+		Engine.SendMessageToObject(crate.gameObject, "OnCollisionEnter", hit(crate.gameObject.AddComponent<BoxCollider>(), null, Vector3.up, 8.5f));
+		Assert.Equal(1, ObjectHitAudioHandler.playCount);
+		UnityEngine.Object.Destroy(crate.gameObject);
+		Play.frames(20);
+		Assert.Equal(0, ObjectHitAudioHandler.playCount);
 
 		GameObject ambience = new GameObject("Ambience");
 		ambience.AddComponent<AudioSource>().clip = Scenes.clip("wind", 5);

@@ -427,6 +427,8 @@ namespace UnityEngine
 				b.live = false;
 				sendMessage(b, "OnDisable", null);
 			}
+			if (c is Behaviour woken && woken.awoken)
+				sendMessage(woken, "OnDestroy", null);
 			c.destroyed = true;
 			behaviours.Remove(c as Behaviour);
 			if (c is Collider col)
