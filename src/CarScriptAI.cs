@@ -386,11 +386,11 @@ public class CarScriptAI : MonoBehaviour{
 			float distance = Vector3.Distance(transform.position, target.position);
 			// A checkpoint counts as reached within 24 units of the target.
 			if(distance < 24) activeCheckPoint++;
-			if (activeCheckPoint >= checkPoints.Length){
+			if (checkPoints.Length > 0 && activeCheckPoint >= checkPoints.Length){
 				currentLap++;
 				activeCheckPoint = 0;
 				// Passing the last checkpoint ends the race for this AI; afterwards handleAI sets
-				// motor to 0.
+				// motor to 0. An AI with no checkpoints chases the camera's body and never ends.
 				raceState = 2;
 			}
 		}

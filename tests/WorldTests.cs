@@ -312,6 +312,12 @@ public class WorldTests
 		Assert.Equal(8, body.position.z, 3); // kept in its plane
 		Play.frames(2);
 		Assert.Equal(0, ai.motor);
+		// With no checkpoints it chases the camera's body and keeps racing.
+		ai.checkPoints = new GameObject[0];
+		ai.raceState = 0;
+		Play.frames(5);
+		Assert.Equal(0, ai.raceState);
+		Assert.Equal(1, ai.motor);
 	}
 
 	[Fact]
