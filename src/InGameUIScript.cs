@@ -491,7 +491,9 @@ public class InGameUIScript : MonoBehaviour
             this.lastNumber = current;
         }
 
-        this.text321Time = this.text321Time - Time.deltaTime;
+        // OnGUI runs for several events a frame; only the repaint counts the time down.
+        if (Event.current.type == EventType.Repaint)
+            this.text321Time = this.text321Time - Time.deltaTime;
     }
 
     public void startStuck()
@@ -509,7 +511,8 @@ public class InGameUIScript : MonoBehaviour
 
         Texture tex = this.texStuck;
         GUI.Label(new Rect(initX, initY, tex.width, tex.height), tex);
-        this.textStuckTime = this.textStuckTime - Time.deltaTime;
+        if (Event.current.type == EventType.Repaint)
+            this.textStuckTime = this.textStuckTime - Time.deltaTime;
 
         // The notice is dropped as soon as the car is no longer resetting, even before its 3
         // seconds run out.

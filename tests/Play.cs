@@ -39,6 +39,18 @@ public class Play
 		Program.wait(count);
 	}
 
+	// Frames with an extra layout pass of the race GUI before each, as Unity sends OnGUI for more than one event a frame.
+	public static void framesWithLayout(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Event.current.type = EventType.Layout;
+			Engine.sendMessage(find<InGameUIScript>(), "OnGUI", null);
+			Event.current.type = EventType.Repaint;
+			frames(1);
+		}
+	}
+
 	// Runs frames until the condition holds, at most a few seconds of real time (a reply from the web stand-in).
 	public static void until(Func<bool> condition)
 	{

@@ -119,7 +119,8 @@ public class RaceTests
 		car.transform.position = water.transform.position;
 		Play.frames(2);
 		Assert.True(Play.shows("stuck"));
-		Play.frames(90);
+		Play.framesWithLayout(90);
+		Assert.True(Play.shows("stuck")); // three seconds of repaints, shown until the reset
 		Assert.Equal(new Vector3(-22, -10, 0), car.transform.position);
 		Play.frames(15);
 		Assert.Equal(new Vector3(-15, 0, 0), car.transform.position);
@@ -139,6 +140,9 @@ public class RaceTests
 		CarScript2D car = Play.startRace();
 		Assert.True(Play.shows("go123_3") && Play.shows("Time:") && Play.shows("00:00") && Play.shows("rpmGaugeNeedle") && Play.shows("nitroGaugeOn"));
 		Assert.Equal(new string[] { "04:00", "06:00", "08:00" }, Play.controls().FindAll(c => c.style == "LargeText" && c.text.StartsWith("0") && c.text != "00:00").ConvertAll(c => c.text).ToArray());
+		// The countdown takes three seconds of repaints, whatever other events OnGUI gets.
+		Play.framesWithLayout(80);
+		Assert.True(GameStateScript.main.isInStartCountdown());
 		// Praise for speed, then for a flip landed on the wheels.
 		Play.until(() => !GameStateScript.main.isInStartCountdown());
 		Engine.SetAxis("Nitro1", 1);

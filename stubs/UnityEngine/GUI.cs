@@ -287,6 +287,19 @@ namespace UnityEngine
 		}
 	}
 
+	// The stand-in runs one GUI pass a frame, a repaint; a test may set another type for an extra pass.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
+	public enum EventType
+	{
+		Layout,
+		Repaint
+	}
+
 	public static class GUIUtility
 	{
 		// The pivot is in screen space: the rotation or scale is applied after the current matrix.
