@@ -56,9 +56,9 @@ public class VersionUpdater : MonoBehaviour
 		}
 		else
 		{
-			// Parses with the current culture; a non-numeric body that has no "<" throws here and
-			// ends the coroutine without setting needsUpdate.
-			float version = float.Parse(www.data);
+			// The server writes a dotted number, read the same in every culture; a non-numeric body
+			// that has no "<" throws here and ends the coroutine without setting needsUpdate.
+			float version = float.Parse(www.data, System.Globalization.CultureInfo.InvariantCulture);
 			if (version > GameData.VERSION)
 			{
 				// Static, so the result is shared by every instance and stays true for the rest of

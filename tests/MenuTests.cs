@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -140,11 +141,13 @@ public class MenuTests
 				server.Kill();
 			}
 		}
-		// The same version as the game's: no update.
+		// The same version as the game's: no update, also where the decimal separator is a comma.
 		using (Process server = Play.webServer(port, "1.0"))
 		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
 			try
 			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 				setUpdater(false);
 				string printed = output(() =>
 				{
@@ -157,6 +160,7 @@ public class MenuTests
 			}
 			finally
 			{
+				CultureInfo.CurrentCulture = culture;
 				GameData.WEB_VERSION_URL = versionUrl;
 				setUpdater(true);
 				server.Kill();
