@@ -221,7 +221,7 @@ public class CarScript : MonoBehaviour {
 			if (!wheel.graphic.transform.IsChildOf(transform)) Debug.Log("Wheels need to be children of the Object with the car script");
 			// The rest rotation is kept so the spin and steer applied in UpdateWheels sit on top
 			// of the model's own orientation.
-			wheel.originalRotation = wheel.graphic.rotation;	//store original offset
+			wheel.originalRotation = wheel.graphic.localRotation;	//store original offset
 		}
 		wheelY = wheels[0].graphic.localPosition.y;
 		

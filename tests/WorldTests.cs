@@ -326,8 +326,10 @@ public class WorldTests
 		Play.start();
 		CarScript2D player = Play.startRace();
 		CarScript truck = arcadeTruck(new Vector3(0, 0, 20));
+		truck.transform.rotation = Quaternion.Euler(0, 10, 0); // placed turned: the wheels keep their own offset
 		Play.frames(2);
 		Assert.True(Play.controls().Exists(c => c.image == truck.Needle1));
+		Assert.True(Vector3.Distance(Vector3.right, truck.wheelFR.localRotation * Vector3.right) < 0.001f);
 		// The rear wheels' tire scripts report the ground to the truck.
 		foreach (Transform wheel in new[] { truck.wheelBR, truck.wheelBL })
 			Engine.SendMessageToObject(wheel.gameObject, "OnCollisionStay", hit(wheel.collider, null, Vector3.up, 0));
