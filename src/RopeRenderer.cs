@@ -141,8 +141,8 @@ public class RopeRenderer : MonoBehaviour
 				Vector3 b = new Vector3();
 				Vector3 c = new Vector3();
 								
-				//					c is defined in the object space, its transform is calculated, and b is initialized as that transform
-				c = transform.InverseTransformPoint(points[0]);
+				//					c is the first point, converted to local space like the others when the points are in world space
+				c = simulateInWorldSpace ? transform.InverseTransformPoint(points[0]) : points[0];
 				// b starts equal to c so that the first shift leaves a and b both at the first
 				// point.
 				b = c;

@@ -228,6 +228,7 @@ public class WorldTests
 		Assert.False(flame.enabled); // its points run out
 
 		GameObject rope = new GameObject("Rope");
+		rope.transform.position = new Vector3(0, 5, 0); // placed off the origin, its points taken as they are
 		RopeRenderer ropeRenderer = rope.AddComponent<RopeRenderer>();
 		ropeRenderer.nodes = Enumerable.Range(0, 4).Select(i => at("Node" + i, new Vector3(i * 2, 5, 0))).ToArray();
 		ropeRenderer.material = new Material();
@@ -254,7 +255,9 @@ public class WorldTests
 		player.playOnAwake = true;
 		screen.active = true;
 		Play.frames(2);
-		Assert.Equal(16, rope.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Vector3[] ring = rope.GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(16, ring.Length);
+		Assert.True(Vector3.Distance(ropeRenderer.nodes[0].position, (ring[0] + ring[1] + ring[2] + ring[3]) * 0.25f) < 0.001f);
 		Assert.True(Vector3.Distance(Camera.main.transform.forward, billboard.forward) < 0.001f);
 		Assert.Equal(new Vector3(2, 0, 0), sign.transform.position);
 		Assert.True(Vector3.Distance(Vector3.forward, sign.transform.forward) < 0.001f);
