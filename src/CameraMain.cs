@@ -181,8 +181,14 @@ public class CameraMain : MonoBehaviour
         }, 4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
         if (all.Length > 0)
         {
-            // The last hit is taken as the lowest surface; -2000 means no ground was found.
-            return all[all.Length - 1].point.y;
+            // Hits come in no order, so the lowest surface is looked for; -2000 means no ground
+            // was found.
+            var lowest = all[0].point.y;
+            foreach (var hit in all)
+            {
+                lowest = Mathf.Min(lowest, hit.point.y);
+            }
+            return lowest;
         }
         return -2000;
     }

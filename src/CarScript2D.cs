@@ -831,9 +831,12 @@ public class CarScript2D : MonoBehaviour {
 		
 		if(hits.Length > 0)
 		{
-			// Height is measured to the first hit returned. RaycastAll does not promise any order
-			// of hits, and with no hit within 4000 the height is 0.
-			return this.rigidbody.transform.position.y - hits[0].point.y;
+			// Height is measured to the nearest hit, as RaycastAll does not promise any order of
+			// hits; with no hit within 4000 the height is 0.
+			RaycastHit nearest = hits[0];
+			foreach (RaycastHit hit in hits)
+				if (hit.distance < nearest.distance) nearest = hit;
+			return this.rigidbody.transform.position.y - nearest.point.y;
 		}
 		
 		return 0;
