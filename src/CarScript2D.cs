@@ -716,6 +716,7 @@ public class CarScript2D : MonoBehaviour {
 		{
 			motor = 0;
 			steer = 0;
+			steerBalance = 0;
 			brake = 0;
 		}
 		

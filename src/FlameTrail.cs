@@ -25,6 +25,7 @@ public class FlameTrail : MonoBehaviour
 		private GameObject o;
 		
 		public void Start(){
+			if (o) return; // OnEnable, which runs first, has made it
 			o = new GameObject("Trail");
 			o.transform.parent = null;
 			o.transform.position = Vector3.zero;
