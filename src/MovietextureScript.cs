@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+[Serializable]
+public class MovietextureScript : MonoBehaviour
+{
+	public bool playOnAwake;
+
+	public bool loop;
+
+	public bool playSound;
+
+	public Material lowQualityMaterial;
+
+	public MovietextureScript()
+	{
+	}
+
+	public virtual void Awake()
+	{
+		MovietextureScript movietextureScript = this;
+		// Low quality levels swap in the static material and never set up looping or start
+		// playback.
+		if (QualityLevel.Fastest == QualitySettings.currentLevel || QualityLevel.Fast == QualitySettings.currentLevel)
+		{
+			base.renderer.material = lowQualityMaterial;
+			return;
+		}
+		if (loop)
+		{
+			// The material's main texture must be a MovieTexture, or the cast fails.
+			MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+			movieTexture.loop = true;
+		}
+		if (playOnAwake)
+		{
+			movietextureScript.play();
+		}
+	}
+
+	public virtual void play()
+	{
+		MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+		movieTexture.Play();
+		if (playSound)
+		{
+			this.audio.Play();
+		}
+	}
+
+	public virtual bool isPlaying()
+	{
+		MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+		return movieTexture.isPlaying;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+[Serializable]
+public class TimeTools
+{
+	public TimeTools()
+	{
+	}
+
+	public static string getTimeAsString(float totalTime)
+	{
+		// Truncates toward zero; hundredths are taken from the fractional part.
+		int seconds = checked((int)totalTime);
+		int minutes = seconds / 60;
+		int restSeconds = seconds % 60;
+		// Example: 75.456 gives "1:15:45"; minutes are not zero-padded.
+		int hundredths = checked((int)(totalTime * (float)100 % (float)100));
+		string text = string.Empty;
+		text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(minutes, ":"));
+		if (restSeconds < 10)
+		{
+			text = RuntimeServices.op_Addition(text, "0");
+		}
+		text = RuntimeServices.op_Addition(text, restSeconds);
+		text = RuntimeServices.op_Addition(text, ":");
+		if (hundredths < 10)
+		{
+			text = RuntimeServices.op_Addition(text, "0");
+		}
+		text = RuntimeServices.op_Addition(text, hundredths);
+		return text;
+	}
+
+	public virtual void Main()
+	{
+	}
+}
