@@ -19,7 +19,7 @@ public class BGMusicPlayer : MonoBehaviour
 
 	public static float getMusicVolume()
 	{
-		return (float)(musicVolume = PlayerPrefs.GetFloat("MUSIC_VOLUME", 0.3f));
+		return musicVolume = PlayerPrefs.GetFloat("MUSIC_VOLUME", 0.3f);
 	}
 
 	public static void setMusicVolume(float to)
@@ -30,11 +30,11 @@ public class BGMusicPlayer : MonoBehaviour
 		// value in their own Awake.
 		BGMusicPlayer[] players = (BGMusicPlayer[])UnityEngine.Object.FindObjectsOfType(typeof(BGMusicPlayer));
 		int index = 0;
-		int count = ((System.Array)players).Length;
+		int count = players.Length;
 		while (index < count)
 		{
 			players[index].audio.volume = to;
-			index = checked(index + 1);
+			index++;
 		}
 	}
 

@@ -1,7 +1,6 @@
 // State of the game on each scene's gameState object: selected level and truck, race flags, results and unlocks.
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class GameStateScript : MonoBehaviour

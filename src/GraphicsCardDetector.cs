@@ -58,12 +58,12 @@ public class GraphicsCardDetector
 		string vendor = SystemInfo.graphicsDeviceVendor.ToLower();
 		// Substring checks on the lower-cased device name; the leading spaces in the Intel list
 		// keep the model numbers from matching inside longer numbers.
-		if (!(vendor.IndexOf("intel") == -1) && StringTools.stringContainsAny(text, slowIntelCards))
+		if (vendor.IndexOf("intel") != -1 && StringTools.stringContainsAny(text, slowIntelCards))
 		{
 			Debug.Log("Slow Intel card detected");
 			return true;
 		}
-		if (!(vendor.IndexOf("nvidia") == -1) && StringTools.stringContainsAny(text, slowNvidiaCards))
+		if (vendor.IndexOf("nvidia") != -1 && StringTools.stringContainsAny(text, slowNvidiaCards))
 		{
 			Debug.Log("Slow NVIDIA card detected");
 			return true;

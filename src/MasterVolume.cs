@@ -20,7 +20,7 @@ public class MasterVolume : MonoBehaviour
 	public static float getVolume()
 	{
 		gotVolume = true;
-		return (float)(masterVolume = PlayerPrefs.GetFloat("MASTER_VOLUME", 1f));
+		return masterVolume = PlayerPrefs.GetFloat("MASTER_VOLUME", 1f);
 	}
 
 	public static void setVolume(float to)
@@ -32,20 +32,19 @@ public class MasterVolume : MonoBehaviour
 
 	public static void updateListeners()
 	{
-		bool flag = true;
 		AudioListener[] listeners = (AudioListener[])UnityEngine.Object.FindObjectsOfType(typeof(AudioListener));
 		// Until getVolume has been called once, masterVolume has not been loaded, so listeners are
 		// left alone.
-		if (gotVolume == flag)
+		if (gotVolume)
 		{
 			int index = 0;
-			int count = ((System.Array)listeners).Length;
+			int count = listeners.Length;
 			while (index < count)
 			{
 				// AudioListener.volume is global, so one assignment would do; the loop just
 				// repeats it once per listener and does nothing when there are none.
 				AudioListener.volume = masterVolume;
-				index = checked(index + 1);
+				index++;
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 [ExecuteInEditMode]
 public class MenuManager : MonoBehaviour
@@ -58,7 +57,7 @@ public class MenuManager : MonoBehaviour
 		activeMenu = (AbstractMenuHandler)to.GetComponent(typeof(AbstractMenuHandler));
 		if (null == activeMenu)
 		{
-			Debug.LogWarning(RuntimeServices.op_Addition("Menu script not found from ", to));
+			Debug.LogWarning("Menu script not found from " + to);
 			return;
 		}
 		activeMenu.enabled = true;

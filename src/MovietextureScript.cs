@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class MovietextureScript : MonoBehaviour
 {
@@ -18,7 +17,6 @@ public class MovietextureScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		MovietextureScript movietextureScript = this;
 		// Low quality levels swap in the static material and never set up looping or start
 		// playback.
 		if (QualityLevel.Fastest == QualitySettings.currentLevel || QualityLevel.Fast == QualitySettings.currentLevel)
@@ -29,18 +27,18 @@ public class MovietextureScript : MonoBehaviour
 		if (loop)
 		{
 			// The material's main texture must be a MovieTexture, or the cast fails.
-			MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+			MovieTexture movieTexture = (MovieTexture)base.renderer.material.mainTexture;
 			movieTexture.loop = true;
 		}
 		if (playOnAwake)
 		{
-			movietextureScript.play();
+			play();
 		}
 	}
 
 	public virtual void play()
 	{
-		MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+		MovieTexture movieTexture = (MovieTexture)base.renderer.material.mainTexture;
 		movieTexture.Play();
 		if (playSound)
 		{
@@ -50,7 +48,7 @@ public class MovietextureScript : MonoBehaviour
 
 	public virtual bool isPlaying()
 	{
-		MovieTexture movieTexture = (MovieTexture)RuntimeServices.Coerce(base.renderer.material.mainTexture, typeof(MovieTexture));
+		MovieTexture movieTexture = (MovieTexture)base.renderer.material.mainTexture;
 		return movieTexture.isPlaying;
 	}
 

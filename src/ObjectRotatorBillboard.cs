@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 [Serializable]
 [ExecuteInEditMode]
 public class ObjectRotatorBillboard : MonoBehaviour
@@ -17,10 +15,10 @@ public class ObjectRotatorBillboard : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Takes whichever active camera is found first; with none, Update does nothing.
-		object[] array = UnityEngine.Object.FindObjectsOfType(typeof(Camera));
-		if (Extensions.get_length((System.Array)array) > 0)
+		UnityEngine.Object[] cameras = UnityEngine.Object.FindObjectsOfType(typeof(Camera));
+		if (cameras.Length > 0)
 		{
-			cam = (Camera)RuntimeServices.Coerce(array[0], typeof(Camera));
+			cam = (Camera)cameras[0];
 		}
 	}
 
@@ -48,11 +46,11 @@ public class ObjectRotatorBillboard : MonoBehaviour
 			{
 				base.transform.Rotate(Vector3.left * rotateBias.x);
 			}
-			if (!(rotateBias.y == 0f))
+			if (rotateBias.y != 0f)
 			{
 				base.transform.Rotate(Vector3.forward * rotateBias.y);
 			}
-			if (!(rotateBias.z == 0f))
+			if (rotateBias.z != 0f)
 			{
 				base.transform.Rotate(Vector3.up * rotateBias.z);
 			}

@@ -36,16 +36,15 @@ public class ObjectScalerWobble : MonoBehaviour
 
 	public virtual void Update()
 	{
-		ObjectScalerWobble objectScalerWobble = this;
-		float wobbleScale = objectScalerWobble.getWobbleScale(origScale.x, frequency.x, amount.x, offset.x);
+		float wobbleScale = getWobbleScale(origScale.x, frequency.x, amount.x, offset.x);
 		Vector3 localScale = base.transform.localScale;
 		localScale.x = wobbleScale;
 		base.transform.localScale = localScale;
-		wobbleScale = objectScalerWobble.getWobbleScale(origScale.y, frequency.y, amount.y, offset.y);
+		wobbleScale = getWobbleScale(origScale.y, frequency.y, amount.y, offset.y);
 		localScale = base.transform.localScale;
 		localScale.y = wobbleScale;
 		base.transform.localScale = localScale;
-		wobbleScale = objectScalerWobble.getWobbleScale(origScale.z, frequency.z, amount.z, offset.z);
+		wobbleScale = getWobbleScale(origScale.z, frequency.z, amount.z, offset.z);
 		localScale = base.transform.localScale;
 		localScale.z = wobbleScale;
 		base.transform.localScale = localScale;
@@ -54,13 +53,13 @@ public class ObjectScalerWobble : MonoBehaviour
 	private float getWobbleScale(float orig, float freq, float amount, float offset)
 	{
 		// Zero amount keeps the axis at the scale captured in Awake.
-		if ((float)0 == amount)
+		if (amount == 0f)
 		{
-			return (float)orig;
+			return orig;
 		}
 		// Example: orig 1, amount 0.2, freq 2, offset 0 at time 0.785 gives 1 + sin(1.57)*0.2 =
 		// 1.2.
-		return (float)(orig + Mathf.Sin((Time.time + offset) * freq) * amount);
+		return orig + Mathf.Sin((Time.time + offset) * freq) * amount;
 	}
 
 	public virtual void Main()

@@ -15,7 +15,7 @@ public class OneShotAudio : MonoBehaviour
 		audioSource.clip = clip;
 		// Reads the master volume from PlayerPrefs on every call. Example: volume 0.5 with master
 		// 0.8 plays at 0.4.
-		audioSource.volume = (float)(volume * MasterVolume.getVolume());
+		audioSource.volume = volume * MasterVolume.getVolume();
 		audioSource.rolloffFactor = rolloff;
 		audioSource.Play();
 		// The object is destroyed after the clip length, so clip must not be null and the returned

@@ -10,14 +10,14 @@ public class StringTools
 	public static bool stringContainsAny(string str, string[] arr)
 	{
 		int index = 0;
-		int count = ((System.Array)arr).Length;
+		int count = arr.Length;
 		while (index < count)
 		{
-			if (!(str.IndexOf(arr[index]) == -1))
+			if (str.IndexOf(arr[index]) != -1)
 			{
 				return true;
 			}
-			index = checked(index + 1);
+			index++;
 		}
 		return false;
 	}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class TimeTools
 {
@@ -15,20 +14,20 @@ public class TimeTools
 		int minutes = seconds / 60;
 		int restSeconds = seconds % 60;
 		// Example: 75.456 gives "1:15:45"; minutes are not zero-padded.
-		int hundredths = checked((int)(totalTime * (float)100 % (float)100));
+		int hundredths = checked((int)(totalTime * 100 % 100));
 		string text = string.Empty;
-		text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(minutes, ":"));
+		text += minutes + ":";
 		if (restSeconds < 10)
 		{
-			text = RuntimeServices.op_Addition(text, "0");
+			text += "0";
 		}
-		text = RuntimeServices.op_Addition(text, restSeconds);
-		text = RuntimeServices.op_Addition(text, ":");
+		text += restSeconds;
+		text += ":";
 		if (hundredths < 10)
 		{
-			text = RuntimeServices.op_Addition(text, "0");
+			text += "0";
 		}
-		text = RuntimeServices.op_Addition(text, hundredths);
+		text += hundredths;
 		return text;
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class VersionUpdater : MonoBehaviour
 {
@@ -16,13 +15,12 @@ public class VersionUpdater : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		VersionUpdater versionUpdater = this;
 		// The flag is static, so only the first VersionUpdater to wake in the process starts a
 		// check; later instances and scene reloads skip it.
 		if (!isUpdateDone)
 		{
 			isUpdateDone = true;
-			versionUpdater.checkUpdateAsync();
+			checkUpdateAsync();
 		}
 	}
 
@@ -33,7 +31,7 @@ public class VersionUpdater : MonoBehaviour
 
 	public virtual void openWebUpdate()
 	{
-		Application.OpenURL(RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameData.WEB_UPDATE_URL, "?version="), GameData.VERSION));
+		Application.OpenURL(GameData.WEB_UPDATE_URL + "?version=" + GameData.VERSION);
 	}
 
 	public virtual void checkUpdateAsync()
@@ -44,12 +42,12 @@ public class VersionUpdater : MonoBehaviour
 
 	public virtual System.Collections.IEnumerator checkUpdate()
 	{
-		string url = RuntimeServices.op_Addition(RuntimeServices.op_Addition(GameData.WEB_VERSION_URL, "?version="), GameData.VERSION);
+		string url = GameData.WEB_VERSION_URL + "?version=" + GameData.VERSION;
 		WWW www = new WWW(url);
 		yield return www;
 		// A reply containing "<" is treated as an error page rather than a version number, so
 		// nothing is flagged for update in that case.
-		if (www.error != null || !(www.data.IndexOf("<") == -1))
+		if (www.error != null || www.data.IndexOf("<") != -1)
 		{
 			Debug.LogError("Update server did not respond correctly, assuming there is not update...");
 		}
@@ -64,7 +62,7 @@ public class VersionUpdater : MonoBehaviour
 				// the process.
 				needsUpdate = true;
 			}
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("APP version: ", GameData.VERSION), " Server version = "), version));
+			Debug.Log("APP version: " + GameData.VERSION + " Server version = " + version);
 		}
 	}
 
