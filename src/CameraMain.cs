@@ -23,7 +23,7 @@ public class CameraMain : MonoBehaviour
     public Vector3 posAdd = new Vector3(0, 0, 0);
     public bool useHeightFix = true;
     private Vector3 lookAt = new Vector3(-3, 4, 0);
-    private Vector3 lookAtFix = new Vector3(0.35f * -1, 0.1f, 0);
+    private Vector3 lookAtFix = new Vector3(-0.35f, 0.1f, 0);
     private Vector3 lookAtFixHeight = new Vector3(0, 1, 0);
     /// <summary>
     /// Blend factors per physics step; at 0.04 the distance covers about 4% of the gap each step.
@@ -75,7 +75,7 @@ public class CameraMain : MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (!(body))
+        if (!body)
         {
             return;
         }
@@ -122,45 +122,40 @@ public class CameraMain : MonoBehaviour
         {
             heightDifference = 0;
         }
-        var v2 = new Vector3(0, 0, 0);
-        v2 = target.position;
+        var wantedPos = target.position;
         if (cameraIndex == 0)
         {
             // posFixHeight is all zeros, so heightDifference does not move the chase position at
             // present.
-            v2.x += (pos.x + (distance * posFix.x)) + (Mathf.Abs(posFixHeight.x * heightDifference) * -1);
-            v2.y += (pos.y + (distance * posFix.y)) + (Mathf.Abs(posFixHeight.y * heightDifference) * -1);
-            v2.z += (pos.z + (distance * posFix.z)) + Mathf.Abs(posFixHeight.z * heightDifference);
-            v2 += posAdd;
+            wantedPos.x += (pos.x + (distance * posFix.x)) + (Mathf.Abs(posFixHeight.x * heightDifference) * -1);
+            wantedPos.y += (pos.y + (distance * posFix.y)) + (Mathf.Abs(posFixHeight.y * heightDifference) * -1);
+            wantedPos.z += (pos.z + (distance * posFix.z)) + Mathf.Abs(posFixHeight.z * heightDifference);
+            wantedPos += posAdd;
         }
         else
         {
-            v2.x += posExtraCameras[cameraIndex].x;
-            v2.y += posExtraCameras[cameraIndex].y;
-            v2.z += posExtraCameras[cameraIndex].z;
+            wantedPos.x += posExtraCameras[cameraIndex].x;
+            wantedPos.y += posExtraCameras[cameraIndex].y;
+            wantedPos.z += posExtraCameras[cameraIndex].z;
         }
         // z is eased at 2 times the step and x at 8 times, while y snaps at once, so height never
         // lags.
-        var n1 = Mathf.Lerp(transform.position.z, v2.z, 2 * Time.fixedDeltaTime);
-        var pos4 = transform.position;
-        pos4.z = n1;
-        transform.position = pos4;
-        var nx = transform.position.x + ((v2.x - transform.position.x) * Time.fixedDeltaTime * 8);
-        var pos1 = transform.position;
-        pos1.x = nx;
-        transform.position = pos1;
-        var n3 = v2.y;
-        var pos3 = transform.position;
-        pos3.y = n3;
-        transform.position = pos3;
-        var terrainHeight2 = getTerrainHeight(transform.position.x, transform.position.z);
+        var position = transform.position;
+        position.z = Mathf.Lerp(transform.position.z, wantedPos.z, 2 * Time.fixedDeltaTime);
+        transform.position = position;
+        position = transform.position;
+        position.x = transform.position.x + ((wantedPos.x - transform.position.x) * Time.fixedDeltaTime * 8);
+        transform.position = position;
+        position = transform.position;
+        position.y = wantedPos.y;
+        transform.position = position;
+        var cameraTerrainHeight = getTerrainHeight(transform.position.x, transform.position.z);
         // Keeps the camera 1.5 above the terrain under its own position.
-        if (transform.position.y < (terrainHeight2 + 1.5f))
+        if (transform.position.y < (cameraTerrainHeight + 1.5f))
         {
-            var n2 = terrainHeight2 + 1.5f;
-            var pos2 = transform.position;
-            pos2.y = n2;
-            transform.position = pos2;
+            position = transform.position;
+            position.y = cameraTerrainHeight + 1.5f;
+            transform.position = position;
         }
         // The look x follows the camera's x, not the target's, so the view stays parallel instead
         // of turning toward the car.
@@ -172,18 +167,15 @@ public class CameraMain : MonoBehaviour
 
     private float getTerrainHeight(float x, float z)
     {
-        RaycastHit[] all = null;
         // Casts down from height 2000 over 4000 units, ignoring the WaterLevel layer so the water
         // surface is not taken as ground.
-        all = Physics.RaycastAll(new Vector3(x, 2000, z), new Vector2 {
-            y = -1
-        }, 4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
-        if (all.Length > 0)
+        RaycastHit[] hits = Physics.RaycastAll(new Vector3(x, 2000, z), Vector3.down, 4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
+        if (hits.Length > 0)
         {
             // Hits come in no order, so the lowest surface is looked for; -2000 means no ground
             // was found.
-            var lowest = all[0].point.y;
-            foreach (var hit in all)
+            var lowest = hits[0].point.y;
+            foreach (var hit in hits)
             {
                 lowest = Mathf.Min(lowest, hit.point.y);
             }

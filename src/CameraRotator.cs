@@ -10,10 +10,10 @@ public class CameraRotator : MonoBehaviour
 	
 	public float distanceAdd;
 	
-	public void OnTriggerEnter(Collider @object)
+	public void OnTriggerEnter(Collider other)
 	{
 		// Only colliders tagged Player change the camera offsets.
-		if(!@object.tag.Equals("Player")) return;
+		if(!other.tag.Equals("Player")) return;
 		// Assumes cam holds a CameraMain; if not, the cast gives null and the next line throws.
 		var cameraMain = cam.GetComponent("CameraMain") as CameraMain;
 		cameraMain.rotationAngleAdd = rotationAdd;

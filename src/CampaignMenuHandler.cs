@@ -30,20 +30,18 @@ public class CampaignMenuHandler : AbstractMenuHandler
 	public static int LEVEL_BUTTONS_PER_ROW = 3;
 	public override void onShow()
 	{
+		float scrollY = (float)(Mathf.Floor((this.getLastPlayedLevelId() - 2) / 3) * LEVEL_BUTTON_SIZE_Y);
+		if (scrollY < 0)
 		{
-			float tmp = (float)(Mathf.Floor((this.getLastPlayedLevelId() - 2) / 3) * LEVEL_BUTTON_SIZE_Y);
-			if (tmp < 0)
-			{
-				tmp = 0;
-			}
-			scrollPosition.y = tmp;
+			scrollY = 0;
 		}
+		scrollPosition.y = scrollY;
 	}
 	public virtual void OnGUI()
 	{
 		if (GameData.isDemoRelease())
 		{
-			LEVEL_BUTTONS_PER_ROW = (int)GameData.getLevelAmount();
+			LEVEL_BUTTONS_PER_ROW = GameData.getLevelAmount();
 		}
 		double buttonBlockSizeX = LEVEL_BUTTON_SIZE_X * LEVEL_BUTTONS_PER_ROW + 50;
 		MenuBuilder.startMenu(headerImage, headerBg, buttonBlockSizeX, -30);
@@ -63,16 +61,16 @@ public class CampaignMenuHandler : AbstractMenuHandler
 				}
 			}
 		}
-		scrollPosition = GUILayout.BeginScrollView(scrollPosition, new GUILayoutOption[] { GUILayout.Width((float)buttonBlockSizeX), GUILayout.Height(scrollBoxSize) });
-		GUILayout.BeginVertical(new GUILayoutOption[] {});
-		GUILayout.BeginHorizontal(new GUILayoutOption[] {});
+		scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width((float)buttonBlockSizeX), GUILayout.Height(scrollBoxSize));
+		GUILayout.BeginVertical();
+		GUILayout.BeginHorizontal();
 		int index = 0;
 		for (; index < GameData.getLevelAmount(); index++)
 		{
 			if (index % LEVEL_BUTTONS_PER_ROW == 0 && index > 0)
 			{
 				GUILayout.EndHorizontal();
-				GUILayout.BeginHorizontal(new GUILayoutOption[] {});
+				GUILayout.BeginHorizontal();
 			}
 			this.createLevelButton(GameData.getLevels()[index]);
 		}
@@ -119,17 +117,17 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		MenuBuilder.removeScale();
 		if (GameData.isDemoRelease())
 		{
-			UIBuilder.createShadedLabel(new Rect(Screen.width / 2 - 300, Screen.height - 50, (float)600, (float)40), "This demo contains 2 levels, the Full game contains all the levels.", "largeText");
+			UIBuilder.createShadedLabel(new Rect(Screen.width / 2 - 300, Screen.height - 50, 600, 40), "This demo contains 2 levels, the Full game contains all the levels.", "largeText");
 		}
 	}
 	public virtual void createLevelButton(LevelData dat)
 	{
 		GameStateScript gs = (GameStateScript)gameState.GetComponent("GameStateScript");
-		GUILayout.BeginVertical(new GUILayoutOption[] {});
+		GUILayout.BeginVertical();
 		Texture bgTex = !dat.minigame ? buttonBg : buttonMinigameBg;
-		GUILayout.Label(string.Empty, "levelButtonBg", new GUILayoutOption[] {});
-		GUILayout.BeginHorizontal(new GUILayoutOption[] {});
-		GUILayout.BeginVertical(new GUILayoutOption[] {});
+		GUILayout.Label(string.Empty, "levelButtonBg");
+		GUILayout.BeginHorizontal();
+		GUILayout.BeginVertical();
 		MenuBuilder.createShadedLabel(" " + dat.printableName, LEVEL_BUTTON_SIZE_X * 0.5f, "largeText");
 		Texture tex = GameData.isDemoRelease() ? levelIconsDemo[dat.id] : levelIcons[dat.id];
 		if (MenuBuilder.createImageButton(tex, "levelIconButton", this.isOpen(dat)))
@@ -137,17 +135,17 @@ public class CampaignMenuHandler : AbstractMenuHandler
 			this.startLevel(dat);
 		}
 		GUILayout.EndVertical();
-		GUILayout.BeginVertical(new GUILayoutOption[] {});
-		GUILayout.Label(medals[HighScores.getBestMedal(dat.id)], new GUILayoutOption[] {});
-		GUILayout.Space((float)(-15));
+		GUILayout.BeginVertical();
+		GUILayout.Label(medals[HighScores.getBestMedal(dat.id)]);
+		GUILayout.Space(-15);
 		string bestTime = gs.getSavedResultAsString(dat.id);
 		if (bestTime != null)
 		{
 			MenuBuilder.createShadedLabel("Record:", LEVEL_BUTTON_SIZE_X / 3, "LargeText");
-			GUILayout.Space((float)(-5));
+			GUILayout.Space(-5);
 			MenuBuilder.createShadedLabel(gs.getSavedResultAsString(dat.id), LEVEL_BUTTON_SIZE_X / 3, "LargeText");
-			GUILayout.Space((float)10);
-			if (MenuBuilder.createSmallButton("Top 5", "verysmallButton", (double)(-55)))
+			GUILayout.Space(10);
+			if (MenuBuilder.createSmallButton("Top 5", "verysmallButton", -55))
 			{
 				if (!top5Dialog.isEnabled())
 				{
@@ -185,7 +183,7 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		{
 			MenuBuilder.createButtonLocked("LOCKED");
 		}
-		GUILayout.Space((float)30);
+		GUILayout.Space(30);
 		GUILayout.EndVertical();
 	}
 	private void startLevel(LevelData dat)

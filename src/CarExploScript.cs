@@ -33,7 +33,6 @@ public class CarExploScript : MonoBehaviour
 	
 	public void OnCollisionEnter(Collision collision)
 	{
-        CarExploScript f = this;
 		// Explodes at most once; later hits do nothing.
 		if(exploded) return;
 		ContactPoint[] arr = collision.contacts;
@@ -48,12 +47,11 @@ public class CarExploScript : MonoBehaviour
 				exploded = true;
 				// Without a gameState link the crash is not counted, but the explosion still
 				// happens.
-				if((UnityEngine.Object)gameState != (UnityEngine.Object)null)
+				if(gameState != null)
 				{
-					var gameStateScript = gameState.GetComponent("GameStateScript") as GameStateScript;
 					GameStateScript.main.playerCrashedCars++;
 				}
-				f.shoot();
+				shoot();
 				// Stops after the first contact so force and effects are applied once.
 				break;
 			}

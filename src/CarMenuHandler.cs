@@ -32,7 +32,7 @@ public class CarMenuHandler : AbstractMenuHandler
 		bool anyUnlocks = this.hasAnyUnlocks();
 		MenuBuilder.startMenu(headerImage, headerBg, !anyUnlocks ? 780 : 1000, 0);
 		GameStateScript gs = (GameStateScript)gameState.GetComponent("GameStateScript");
-		GUILayout.BeginHorizontal(new GUILayoutOption[] {});
+		GUILayout.BeginHorizontal();
 		if (MenuBuilder.createImageButton(null, "carSelectImagePrivotro"))
 		{
 			gs.setCarType(PRIVOTRO_TRUCK);
@@ -40,7 +40,7 @@ public class CarMenuHandler : AbstractMenuHandler
 		}
 		if (anyUnlocks)
 		{
-			GUILayout.BeginVertical(new GUILayoutOption[] {});
+			GUILayout.BeginVertical();
 			if (gs.hasUnlock(GameData.unlocks[2]))
 			{
 				if (MenuBuilder.createImageButton(null, "carSelectImageExtraFormula"))
@@ -65,7 +65,7 @@ public class CarMenuHandler : AbstractMenuHandler
 			}
 			else
 			{
-				GUILayout.Space((float)100);
+				GUILayout.Space(100);
 			}
 			if (gs.hasUnlock(GameData.unlocks[0]))
 			{
@@ -114,7 +114,6 @@ public class CarMenuHandler : AbstractMenuHandler
 	}
 	public virtual void startGame()
 	{
-		GameStateScript gs = (GameStateScript)gameState.GetComponent("GameStateScript");
 		Application.LoadLevel(GameStateScript.main.selectedLevel.scene);
 	}
 	public override void Main()

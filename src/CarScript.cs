@@ -11,7 +11,7 @@ public class CarScript : MonoBehaviour {
 	public float maxCornerAccel = 10;
 	public float maxBrakeAccel = 10;
 	public int cogY = 0;	//y-offset of center of gravity
-	public float cogZ =1*-1;	//z-offset of center of gravity
+	public float cogZ =-1;	//z-offset of center of gravity
 	public int minRPM = 700;
 	public int maxRPM = 6000;
 	public float carRPM = 0;
@@ -22,7 +22,7 @@ public class CarScript : MonoBehaviour {
 	/// Index 0 is reverse (negative ratio) and indexes 1-4 are forward gears; the automatic gearbox
 	/// only moves between 1 and the last index.
 	/// </summary>
-	public float[] gearRatios = new float[5]{2.66f*-1, 2.66f, 1.78f, 1.3f, 1.0f};
+	public float[] gearRatios = new float[5]{-2.66f, 2.66f, 1.78f, 1.3f, 1.0f};
 	public float finalDriveRatio = 3.4f;
 	public float handlingTendency = 0.7f;
 	public Transform wheelFR;
@@ -133,12 +133,11 @@ public class CarScript : MonoBehaviour {
 	public int raceEnd (int currentLap, object totalTime) {
 		if (raceState!=0) return raceState;
 		else {
-			GameStateScript gameState = null as GameStateScript;
-			gameState = (GameStateScript)CarScript.gameState.GetComponent("GameStateScript");
+			GameStateScript gameState = (GameStateScript)CarScript.gameState.GetComponent("GameStateScript");
 	    	if(currentLap >= gameState.lapAmount) { // End of race 
 				raceState=2;
 				Destroy(gfxMeters);
-				int place = gameState.addResult(System.Convert.ToSingle(totalTime),true);
+				gameState.addResult(System.Convert.ToSingle(totalTime),true);
 				gameState.setInResultScreen(true);
 			}
 			return raceState;
@@ -180,7 +179,6 @@ public class CarScript : MonoBehaviour {
 		
 	}
 	public void Start () {
-		int w = Screen.width/186;
 		// The viewport position (1,1) is the top-right corner; the negative inset pulls the
 		// 186x124 meter graphic left and down into view.
 		gfxMeters = (GUITexture)Instantiate(guiGfxMeters, new Vector3(1, 1, 0), Quaternion.identity);
@@ -339,8 +337,7 @@ public class CarScript : MonoBehaviour {
 			// negative.
 			float fTq = gearRatios[gear]*finalDriveRatio/wheelRadius;
 			//then times total gear multiplier (gear * finaldrive) then divided by wheel radius
-			var z = motor*maxTorque*y*fTq;
-			return z;
+			return motor*maxTorque*y*fTq;
 		}
 		else return 0;
 		}
@@ -348,42 +345,40 @@ public class CarScript : MonoBehaviour {
 	
 	public void HandlePhysics () {
 		
-		// Velocity is in world space; only its horizontal part drives the maths below.
-		Vector3 localVelo = rigidbody.velocity;
+		// Only the horizontal part of the velocity drives the maths below.
+		Vector3 velo = rigidbody.velocity;
 		
 		// wheelRPM is speed x 30, so speed 10 gives 300.
-		wheelRPM = localVelo.magnitude * 60 * 0.5f;
+		wheelRPM = velo.magnitude * 60 * 0.5f;
 		// Physics yaw is cleared every step; yaw comes only from the transform.Rotate driven by
 		// steerVelo.
 		rigidbody.angularVelocity = new Vector3(rigidbody.angularVelocity.x,0,rigidbody.angularVelocity.z);
 			
-		// Despite its name this is the car's forward axis.
-		Vector3 sidewaysDir = transform.TransformDirection(Vector3.forward);
-		Vector3 forwardFlatDir = Vector3.Normalize(new Vector3(sidewaysDir.x,0,sidewaysDir.z));
-		Vector3 localFlatVelo = new Vector3(localVelo.x,0,localVelo.z);
+		Vector3 forwardDir = transform.TransformDirection(Vector3.forward);
+		Vector3 forwardFlatDir = Vector3.Normalize(new Vector3(forwardDir.x,0,forwardDir.z));
+		Vector3 flatVelo = new Vector3(velo.x,0,velo.z);
 		
-		Vector3 brakeAccelDir = -localFlatVelo.normalized;
-		float sideways = Vector3.Dot(localFlatVelo, forwardFlatDir);
+		Vector3 brakeAccelDir = -flatVelo.normalized;
+		float forwardSpeed = Vector3.Dot(flatVelo, forwardFlatDir);
 		
 		// +1 when moving toward the nose, -1 backward. Mathf.Sign gives +1 for 0.
-		rev = Mathf.Sign(sideways);
+		rev = Mathf.Sign(forwardSpeed);
 		int reverse = 1;
 		
 		// Braking while stopped or rolling back engages reverse. In reverse the pedals swap:
 		// throttle brakes, brake drives at half, and throttle near standstill or moving forward
 		// returns to gear 1.
-		if (( rev < 0 || localFlatVelo.sqrMagnitude < 0.1 ) ) if (brake > 0.1f) {gear = 0; }
+		if (( rev < 0 || flatVelo.sqrMagnitude < 0.1 ) ) if (brake > 0.1f) {gear = 0; }
 		if (gear == 0) {
-			float tmp;
-			tmp = brake;
+			float tmp = brake;
 			brake = motor;
 			motor = tmp*0.5f;
 			reverse = -1;
-			if (( rev > 0 || localFlatVelo.sqrMagnitude < 0.1 ) && (brake>0.1f )) gear = 1;
+			if (( rev > 0 || flatVelo.sqrMagnitude < 0.1 ) && (brake>0.1f )) gear = 1;
 		}
 
 		//Make forwarddir multiplied with current velocity length, and angle-it with steering angle
-		forwardFlatDir *=localFlatVelo.magnitude;
+		forwardFlatDir *=flatVelo.magnitude;
 		// The target velocity is the current speed along the nose, turned by up to 30 degrees of
 		// steer and flipped in reverse.
 		forwardFlatDir = Quaternion.AngleAxis(steer*30,Vector3.up)*forwardFlatDir;
@@ -395,21 +390,21 @@ public class CarScript : MonoBehaviour {
 		Vector3 brakeAccel = brakeAccelDir*brake*rigidbody.mass*maxBrakeAccel;
 		///Calc Cornerdir
 	
-		Vector3 cornerAccel = forwardFlatDir-localFlatVelo;
+		Vector3 cornerAccel = forwardFlatDir-flatVelo;
 		// Cornering is capped at maxCornerAccel.
 		var neededAccelMagnitude = cornerAccel.magnitude;
 		var accelFactor = maxCornerAccel;
 		if (accelFactor > neededAccelMagnitude) {
 			accelFactor = neededAccelMagnitude;
 		}
-		cornerAccel = -(localFlatVelo-forwardFlatDir).normalized*accelFactor*rigidbody.mass;
+		cornerAccel = -(flatVelo-forwardFlatDir).normalized*accelFactor*rigidbody.mass;
 		
 		// cornerSlip is the cube of the used fraction: 5 of 10 gives 0.125, full use gives 1.
 		cornerSlip = Mathf.Pow(accelFactor/maxCornerAccel,3);
 		
 		// Alignment is divided by half the speed and clamped to 0.01..2, e.g. aligned at speed 4
 		// gives 0.5, so grip fades with speed.
-		var driveQuality = Vector3.Dot(Vector3.Normalize(localFlatVelo),Vector3.Normalize(forwardFlatDir));
+		var driveQuality = Vector3.Dot(Vector3.Normalize(flatVelo),Vector3.Normalize(forwardFlatDir));
 		if (rigidbody.velocity.magnitude >0) driveQuality /= rigidbody.velocity.magnitude*0.5f;
 		if (driveQuality>2) driveQuality = 2;
 		if (driveQuality<0.01) driveQuality = 0.01f;
@@ -418,7 +413,7 @@ public class CarScript : MonoBehaviour {
 		// Nitro adds straight to drive force while the counter runs.
 		if (nitroCounter>0) enginePower+=nitroValue;
 			
-		forwardFlatDir = Vector3.Normalize(new Vector3(sidewaysDir.x,0,sidewaysDir.z));
+		forwardFlatDir = Vector3.Normalize(new Vector3(forwardDir.x,0,forwardDir.z));
 		rigidbody.AddForceAtPosition(forwardFlatDir*enginePower*(200)+brakeAccel*2+cornerAccel*driveQuality*80,transform.position);
 
 		//Limit rotatespeed
@@ -428,22 +423,22 @@ public class CarScript : MonoBehaviour {
 		float rotSpeedMaxMultiplier = (15/(((rigidbody.velocity.magnitude)*2)+1)+1)*driftMultiplier;
 		float rotSpeedMultiplier = 1-handlingTendency*cornerSlip;
 		float rotDec = 2*Time.fixedDeltaTime*driftMultiplier*rotSpeedMultiplier;
-		float rotAccel =  (localVelo.magnitude*0.05f);
+		float rotAccel =  (velo.magnitude*0.05f);
 		// Below speed 20 the 0.1 factor is used instead, e.g. speed 10 gives 1.0.
-		if (rotAccel < 1) rotAccel = localVelo.magnitude*0.1f;
-		var Steerspeed = 1.2f*steer*rotAccel*0.5f*Time.fixedDeltaTime*driftMultiplier;
+		if (rotAccel < 1) rotAccel = velo.magnitude*0.1f;
+		var steerSpeed = 1.2f*steer*rotAccel*0.5f*Time.fixedDeltaTime*driftMultiplier;
 		
 		//Clamp to zero
-		if (localVelo.magnitude<0.1f) Steerspeed = 0;
+		if (velo.magnitude<0.1f) steerSpeed = 0;
 		
 		// steerVelo moves toward the target by a bounded step and never overshoots it.
-		if (Steerspeed>steerVelo) {
+		if (steerSpeed>steerVelo) {
 			steerVelo+=0.02f*Time.fixedDeltaTime*rotSpeedMaxMultiplier;
-			if (Steerspeed<steerVelo) steerVelo = Steerspeed;
+			if (steerSpeed<steerVelo) steerVelo = steerSpeed;
 			
 		} else {
 			steerVelo-=0.02f*Time.fixedDeltaTime*rotSpeedMaxMultiplier;
-			if (Steerspeed>steerVelo) steerVelo = Steerspeed;
+			if (steerSpeed>steerVelo) steerVelo = steerSpeed;
 			
 		}
 	
@@ -461,16 +456,16 @@ public class CarScript : MonoBehaviour {
 	/// Matching is on exact object names, so an instantiated copy named with "(Clone)" is not
 	/// picked up. Only one nitro charge is held at a time.
 	/// </summary>
-	public void OnTriggerEnter (Collider @object) {
+	public void OnTriggerEnter (Collider other) {
 		
 		
-		if (@object.name == "Nitro") {
+		if (other.name == "Nitro") {
 			hasNitro = 1;
-			Destroy (@object.gameObject);	
+			Destroy (other.gameObject);	
 			AudioSource.PlayClipAtPoint(nitroCollectSound, transform.position, 1.0f);
 		}
-		else if (@object.name == "Mine") {
-			Destroy (@object.gameObject);
+		else if (other.name == "Mine") {
+			Destroy (other.gameObject);
 			myRigidBody.angularVelocity = new Vector3 (0,0,0);
 			shootExplosion();
 			// The blast centre is the car itself, and the upwards modifier of 300 lowers it, so
@@ -540,9 +535,9 @@ public class CarScript : MonoBehaviour {
 	
 	public void FixedUpdate () {
 
-		bool _onGround = false;
+		bool wasOnGround = false;
 		// Last step's ground state, treated as airborne above height 24.
-		if ( rigidbody.position.y<24.0f) _onGround = onGround;
+		if ( rigidbody.position.y<24.0f) wasOnGround = onGround;
 		onGround = false;
 	
 		Vector3 velocityDirection = rigidbody.velocity.normalized;
@@ -562,7 +557,7 @@ public class CarScript : MonoBehaviour {
 		
 		if (!onGround) { 
 		
-				if (carRPM <1.0 )	if (carRPM <1.0) carRPM *= 1.05f;
+				if (carRPM <1.0) carRPM *= 1.05f;
 				// After more than 4 grounded steps, takeoff resets the skid indexes.
 				if (onGroundCounter>4){
 					lastSkidMarkBR=-1;
@@ -571,7 +566,7 @@ public class CarScript : MonoBehaviour {
 				
 				// The takeoff point is taken on the first airborne step. On landing the
 				// straight-line distance, height included, is compared and the longest kept.
-				if (_onGround==true) longJumpStartPos = rigidbody.position;
+				if (wasOnGround==true) longJumpStartPos = rigidbody.position;
 				dustBR.emit = false;
 				
 				onGroundCounter=0;
@@ -581,10 +576,10 @@ public class CarScript : MonoBehaviour {
 			// Maps engine 700..5700 to carRPM 0..1.
 			carRPM = (engineRPM-700)/5000;
 			rigidbody.drag = 0.5f;
-			if (!_onGround) {
+			if (!wasOnGround) {
 				longJumpEndPos = rigidbody.position;
-				float tempJump = Vector3.Distance(longJumpStartPos,longJumpEndPos);
-				if (tempJump > longJumpDistance) longJumpDistance = tempJump;
+				float jumpDistance = Vector3.Distance(longJumpStartPos,longJumpEndPos);
+				if (jumpDistance > longJumpDistance) longJumpDistance = jumpDistance;
 			}
 			onGroundCounter+=1;
 		}
@@ -629,7 +624,7 @@ public class CarScript : MonoBehaviour {
 			rigidbody.angularVelocity = new Vector3(rigidbody.angularVelocity.x*balanceValue,rigidbody.angularVelocity.y*balanceValue,rigidbody.angularVelocity.z*balanceValue);
 			balanceValue*=1.0008f;
 			if (balanceValue>1) balanceValue = 1;
-			if (forwardDir.y > 0.15f) transform.Rotate(-Vector3.left*(forwardDir.y-0.15f)*0.75f); else if (forwardDir.y < 0.15f*-1) transform.Rotate(Vector3.left*(forwardDir.y*-1-0.15f)*0.75f);
+			if (forwardDir.y > 0.15f) transform.Rotate(-Vector3.left*(forwardDir.y-0.15f)*0.75f); else if (forwardDir.y < -0.15f) transform.Rotate(Vector3.left*(forwardDir.y*-1-0.15f)*0.75f);
 			
 			
 		}
@@ -645,7 +640,7 @@ public class CarScript : MonoBehaviour {
 		    	rigidbody.AddForceAtPosition(Vector3.up*20000*sidewaysDir.y,transform.position);
 		    	transform.Rotate( Vector3.forward*sidewaysDir.y);
 		     	}
-		    else if (sidewaysDir.y < 0.15*-1) {
+		    else if (sidewaysDir.y < -0.15) {
 		    	rigidbody.angularVelocity = new Vector3(0,0,0);
 		    	rigidbody.AddForceAtPosition(Vector3.up*20000*(sidewaysDir.y*-1),transform.position);
 		    	transform.Rotate(Vector3.forward*sidewaysDir.y);
@@ -656,21 +651,20 @@ public class CarScript : MonoBehaviour {
 		    	rigidbody.AddForceAtPosition(Vector3.up*20000*forwardDir.y,transform.position);
 		    	transform.Rotate(-Vector3.left*1.5f*forwardDir.y);
 		     	}
-		    else if (forwardDir.y < 0.15*-1) {
+		    else if (forwardDir.y < -0.15) {
 		    	rigidbody.angularVelocity = new Vector3(0,0,0);
 		    	rigidbody.AddForceAtPosition(Vector3.up*20000*(forwardDir.y*-1),transform.position);
 		    	transform.Rotate(-Vector3.left*1.5f*forwardDir.y);
 		    
 		    	}
-		    else if (upDir.y < 0.9*-1) {
+		    else if (upDir.y < -0.9) {
 		    	rigidbody.angularVelocity = new Vector3(0,0,0);
 		    	rigidbody.AddForceAtPosition(Vector3.up*20000*(upDir.y*-1),transform.position);
 		    	transform.Rotate(-Vector3.forward*1.5f*upDir.y);
 		    }
 		  }
 		
-		int speedround;
-		speedround = (int)rigidbody.velocity.magnitude;
+		int speedround = (int)rigidbody.velocity.magnitude;
 		
 		// GUITextEngine must be assigned; the text is rebuilt every step.
 		GUITextEngine.text = "Speed:"+speedround+"\nDir:"+sidewaysDir.y+","+upDir.y+","+forwardDir.y+"\nSteer:"+steerVelo+"\nEngineRPM:"+engineRPM+"\nOnGround:"+onGroundBody;

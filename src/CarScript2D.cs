@@ -39,7 +39,7 @@ public class CarScript2D : MonoBehaviour {
 	public PhysicMaterial tireMat;
 	
 	public float cogY = 0.0f;
-	public float cogZ = -1 * 2.00f;
+	public float cogZ = -2.00f;
 	public float minRPM = 700;
 	public float maxRPM = 6000;
 	public float carRPM = 0;
@@ -47,7 +47,7 @@ public class CarScript2D : MonoBehaviour {
 	
 	public float shiftDownRPM = 2500;
 	public float shiftUpRPM = 5500;
-	public float[] gearRatios = new float[] { -1 * 0.25f, 2.66f, 1.78f, 1.3f, 1f };
+	public float[] gearRatios = new float[] { -0.25f, 2.66f, 1.78f, 1.3f, 1f };
 	public float finalDriveRatio = 3.40f;
 	
 	public Transform wheelFR;
@@ -180,15 +180,14 @@ public class CarScript2D : MonoBehaviour {
 		if (raceState != 0)
 			return raceState;
 		
-		GameStateScript gameStateScript = null;
-		gameStateScript = gameState.GetComponent("GameStateScript") as GameStateScript;
+		GameStateScript gameStateScript = gameState.GetComponent("GameStateScript") as GameStateScript;
 		
 		// When the lap target is not yet reached, raceState stays 0 and the race goes on.
 		if (currentLap >= gameStateScript.lapAmount)
 		{
 			raceState = 2;
 			
-			int pos = gameStateScript.addResult(Convert.ToSingle(totalTime), true);
+			gameStateScript.addResult(Convert.ToSingle(totalTime), true);
 			
 			gameStateScript.setInResultScreen(true);
 		}
@@ -210,8 +209,6 @@ public class CarScript2D : MonoBehaviour {
 	
 	public void Start ()
 	{
-		int screenUnit = Screen.width / 186;
-		
 		returnExplo = explosion;
 
 		wheels = new WheelData[4];
@@ -229,12 +226,12 @@ public class CarScript2D : MonoBehaviour {
 		wheels[3].graphic = wheelBR;
 		
 		dirtBR = Instantiate(dirtParticlesPrototype, rigidbody.transform.position, wheelBR.rotation) as ParticleEmitter;
-		DirtParticleScript e = dirtBR.GetComponent(typeof(DirtParticleScript)) as DirtParticleScript;
-		e.car = this;
+		DirtParticleScript dirtScript = dirtBR.GetComponent(typeof(DirtParticleScript)) as DirtParticleScript;
+		dirtScript.car = this;
 		
 		dustBR = Instantiate(dustParticlesPrototype, rigidbody.transform.position, wheelBR.rotation) as ParticleEmitter;
-		DustParticleScript e2 = dustBR.GetComponent(typeof(DustParticleScript)) as DustParticleScript;
-		e2.car = this;
+		DustParticleScript dustScript = dustBR.GetComponent(typeof(DustParticleScript)) as DustParticleScript;
+		dustScript.car = this;
 		
 		waterBR = Instantiate(waterParticlesPrototype, rigidbody.transform.position, wheelBR.rotation) as ParticleEmitter;
 		waterBR.emit = false;
@@ -386,12 +383,9 @@ public class CarScript2D : MonoBehaviour {
 			float u = 2*(engineRPM/maxRPM) - 1;
 			float v = 0.5f*(-u*u+2);
 			
-			float torque = 0.0f;
-			
 			// Gear 0 has a negative ratio, so in reverse the sign of the torque flips against
 			// motor.
-			torque = motor * maxTorque * v * gearRatios[(int)gear] * finalDriveRatio / wheelRadius;
-			return torque;
+			return motor * maxTorque * v * gearRatios[(int)gear] * finalDriveRatio / wheelRadius;
 		}
 		else
 		{
@@ -460,12 +454,11 @@ public class CarScript2D : MonoBehaviour {
 	public float balanceValue = 0.94f;
 	public int onGroundCounter = 0;
 		
-	public void OnTriggerEnter(Collider @object)
+	public void OnTriggerEnter(Collider other)
 	{
-		if (@object.name == "Nitro")
+		if (other.name == "Nitro")
 		{
-			Item item;
-			item = @object.gameObject.GetComponent("Item") as Item;
+			Item item = other.gameObject.GetComponent("Item") as Item;
 			
 			if (item.isEnabled)
 			{
@@ -475,10 +468,9 @@ public class CarScript2D : MonoBehaviour {
 				AudioSource.PlayClipAtPoint(nitroCollectSound, transform.position, 1);
 			}
 		}
-		else if (@object.name == "Mine")
+		else if (other.name == "Mine")
 		{
-			Item item;
-			item = @object.gameObject.GetComponent("Item") as Item;
+			Item item = other.gameObject.GetComponent("Item") as Item;
 			
 			if (item.isEnabled)
 			{
@@ -488,9 +480,9 @@ public class CarScript2D : MonoBehaviour {
 				// fall.
 				if (myRigidBody.velocity.y < 0)
 				{
-					Vector3 pos = myRigidBody.velocity;
-					pos.y = 0;
-					myRigidBody.velocity = pos;
+					Vector3 velocity = myRigidBody.velocity;
+					velocity.y = 0;
+					myRigidBody.velocity = velocity;
 				}
 				
 				shootExplosion(false);
@@ -498,7 +490,7 @@ public class CarScript2D : MonoBehaviour {
 				myRigidBody.AddExplosionForce(MineStrengthValue, myRigidBody.position, 500, 300);
 			}
 		}
-		else if (@object.name.StartsWith("Reset"))
+		else if (other.name.StartsWith("Reset"))
 		{	
 			// A reset is only scheduled when there is a checkpoint to return to and none is
 			// already pending.
@@ -507,8 +499,7 @@ public class CarScript2D : MonoBehaviour {
 				isPlayerReseting = true;
 	 			Invoke("invokeReset", 2);
 				
-				InGameUIScript inGameUIScript;
-	 			inGameUIScript = gameState.GetComponent("InGameUIScript") as InGameUIScript;
+	 			InGameUIScript inGameUIScript = gameState.GetComponent("InGameUIScript") as InGameUIScript;
 	 			inGameUIScript.startStuck();
 			}
 		}
@@ -518,7 +509,6 @@ public class CarScript2D : MonoBehaviour {
 	{
 		foreach (ContactPoint contact in collision.contacts)
 		{
-			float val = Vector3.Dot(contact.normal, Vector3.up);
 			onGroundBody = true;
 
 			// Slow contacts count as ground contact, while faster ones set freephysics.
@@ -617,19 +607,12 @@ public class CarScript2D : MonoBehaviour {
 	{
 		GameStateScript gameStateScript = gameState.GetComponent("GameStateScript") as GameStateScript;
 		
-		bool wasonGround = false;
+		bool wasOnGround = false;
 		// At or above y = 24 the previous grounded state is treated as false. Landing from up
 		// there then closes a jump without a matching takeoff.
 		if (this.rigidbody.position.y < 24.0f)
-			wasonGround = onGround;
+			wasOnGround = onGround;
 		onGround = false;
-		
-		WheelHit r = new WheelHit();
-
-		Vector3 carVelocity = this.rigidbody.velocity.normalized;
-		
-		Vector3 carDirection = transform.TransformDirection(Vector3.forward).normalized;
-		float movingForwards = Vector3.Dot (carVelocity, carDirection);
 		
 		dirtBR.transform.position = wheelBR.transform.position;
 		Vector3 dirtPos = dirtBR.transform.position;
@@ -671,7 +654,7 @@ public class CarScript2D : MonoBehaviour {
 		
 		if (!onGround)
 		{
-			if (carRPM < 1 && carRPM < 1) carRPM = carRPM * 1.05f;
+			if (carRPM < 1) carRPM = carRPM * 1.05f;
 					
 			if(onGroundCounter > 4)
 			{
@@ -680,7 +663,7 @@ public class CarScript2D : MonoBehaviour {
 			}
 			// The take-off point is recorded only on the first airborne step after being on the
 			// ground.
-			if (wasonGround == true) longJumpStartPos = this.rigidbody.position;
+			if (wasOnGround == true) longJumpStartPos = this.rigidbody.position;
 			onGroundCounter = 0;
 			this.rigidbody.drag = 0.1f; 
 		}
@@ -690,7 +673,7 @@ public class CarScript2D : MonoBehaviour {
 			carRPM = (engineRPM - 700) / 5000;
 		 	
 			this.rigidbody.drag = 0.1f;
-			if (wasonGround == false)
+			if (wasOnGround == false)
 			{
 				longJumpEndPos = this.rigidbody.position;
 				// This is a straight-line distance from take-off to landing, and only the record
@@ -721,7 +704,6 @@ public class CarScript2D : MonoBehaviour {
 		}
 		
 		Vector3 carUp = transform.TransformDirection(Vector3.up);
-		Vector3 carRight = transform.TransformDirection(Vector3.left);
 		Vector3 carForward = transform.TransformDirection(Vector3.forward);
 		
 		carspeed = this.rigidbody.velocity.magnitude;
@@ -824,11 +806,9 @@ public class CarScript2D : MonoBehaviour {
 	
 	private float getCarHeight()
 	{
-		RaycastHit[] hits = null;
-		
 		Vector3 rayDirection = Vector3.down;
 		float maxHeight = 4000.0f;
-		hits = Physics.RaycastAll(this.rigidbody.transform.position, rayDirection, maxHeight);
+		RaycastHit[] hits = Physics.RaycastAll(this.rigidbody.transform.position, rayDirection, maxHeight);
 		
 		if(hits.Length > 0)
 		{
