@@ -13,7 +13,7 @@ public class CarScriptAI : MonoBehaviour{
 	public float maxTorque = 400;
 	public float shiftDownRPM = 2500;
 	public float shiftUpRPM = 5500;
-	public float[] gearRatios = new float[] {2.66f * -1, 2.66f, 1.78f, 1.30f, 1.00f};
+	public float[] gearRatios = new float[] {-2.66f, 2.66f, 1.78f, 1.30f, 1.00f};
 	public float finalDriveRatio = 3.4f;
 	public float handlingTendency = 0.7f;
 	public Transform wheelFR;
@@ -185,7 +185,7 @@ public class CarScriptAI : MonoBehaviour{
 			// torqueCurve is a downward parabola over engineRPM/maxRPM, peaking at 1 at half of
 			// maxRPM and giving 0.5 at 0 and at maxRPM.
 			float torqueCurve = 2 * (engineRPM/maxRPM) - 1;
-			torqueCurve *=(-1) * torqueCurve;
+			torqueCurve *= -torqueCurve;
 			torqueCurve += 2; 
 			torqueCurve *= 0.5f;
 			float potential = gearRatios[gear] * finalDriveRatio / wheelRadius;
@@ -327,11 +327,11 @@ public class CarScriptAI : MonoBehaviour{
 	public void shootExplosion(){
 	}
 	
-	public void OnTriggerEnter(Collider @object){
-		if(@object.name == "Nitro"){
+	public void OnTriggerEnter(Collider other){
+		if(other.name == "Nitro"){
 		}
-		if(@object.name == "Mine"){
-			Object.DestroyObject(@object.gameObject);
+		if(other.name == "Mine"){
+			Object.DestroyObject(other.gameObject);
 			rigidbody.angularVelocity = new Vector3(0, 0, 0);
 			// Angular velocity is cleared first so the explosion alone sets the spin; the source
 			// is the car's own centre.
@@ -398,12 +398,7 @@ public class CarScriptAI : MonoBehaviour{
 	
 	public void FixedUpdate() {
 		
-		bool onGroundOld = onGround;
 		onGround = false;
-		WheelHit hit;
-		Vector3 projectedVelocity = rigidbody.velocity.normalized;
-		Vector3 currentVelocity = transform.TransformDirection(Vector3.forward).normalized; 
-		float dotVelocity = Vector3.Dot(projectedVelocity, currentVelocity); 
 		
 		// Any contact resets the in-air damping factor back to 0.94.
 		if(onGroundBody == true) {
@@ -462,7 +457,7 @@ public class CarScriptAI : MonoBehaviour{
 			rigidbody.AddForceAtPosition(Vector3.up * 20000, transform.position);
 			transform.Rotate(Vector3.forward *1.5f);
 		}
-		else if(leftvector.y < 0.15f*-1){
+		else if(leftvector.y < -0.15f){
 			rigidbody.angularVelocity = new Vector3(0, 0, 0);
 			rigidbody.AddForceAtPosition(Vector3.up * 20000, transform.position);
 			transform.Rotate(-Vector3.forward *1.5f);
@@ -472,19 +467,16 @@ public class CarScriptAI : MonoBehaviour{
 			transform.Rotate(-Vector3.left *1.5f);
 			
 		}
-		else if(forwardvector.y < 0.15f*-1){
+		else if(forwardvector.y < -0.15f){
 			rigidbody.angularVelocity = new Vector3(0, 0, 0);
 			rigidbody.AddForceAtPosition(Vector3.up * 20000, transform.position);
 			transform.Rotate(Vector3.left *1.5f);
 		}
-		else if(upvector.y < 0.9f * -1 ) {
+		else if(upvector.y < -0.9f ) {
 			rigidbody.angularVelocity = new Vector3(0, 0, 0);
 			rigidbody.AddForceAtPosition(Vector3.up * 20000, transform.position);
 			transform.Rotate(Vector3.forward *1.5f);
 		}
-		
-		int velocity;
-		velocity = (int)rigidbody.velocity.magnitude;
 		
 		// The driving model runs only with a wheel on the ground; otherwise the car keeps turning
 		// at half of its last steer rate.
@@ -495,25 +487,20 @@ public class CarScriptAI : MonoBehaviour{
 		} 	
 		UpdateWheels();	
 		// Every body is pinned to its recorded z each step, which keeps the car on a single plane.
-		float posZ = posRigid.z;
 		Vector3 position = rigidbody.transform.position;
-		position.z = posZ;
+		position.z = posRigid.z;
 		rigidbody.transform.position = position;
-		posZ = posBR.z;
 		position = rigidBR.transform.position;
-		position.z = posZ;
+		position.z = posBR.z;
 		rigidBR.transform.position = position;
-		posZ = posBL.z;
 		position = rigidBL.transform.position;
-		position.z = posZ;
+		position.z = posBL.z;
 		rigidBL.transform.position = position;
-		posZ = posFR.z;
 		position = rigidFR.transform.position;
-		position.z = posZ;
+		position.z = posFR.z;
 		rigidFR.transform.position = position;
-		posZ = posFL.z;
 		position = rigidFL.transform.position;
-		position.z = posZ;
+		position.z = posFL.z;
 		rigidFL.transform.position = position;
 
 	}

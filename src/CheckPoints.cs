@@ -55,9 +55,8 @@ public class CheckPoints : MonoBehaviour{
 		CarScript2D scriptCarScript = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
 		raceState = scriptCarScript.raceEnd(currentLap, totalTime);
 		if(raceState == 2) {
-			GrayscaleEffect effext = null;
-			effext = (GrayscaleEffect)worldCamera.GetComponent(typeof(GrayscaleEffect));
-			if (effext != null) effext.enabled = true;
+			GrayscaleEffect effect = (GrayscaleEffect)worldCamera.GetComponent(typeof(GrayscaleEffect));
+			if (effect != null) effect.enabled = true;
 		}
 			
 		activeCheckPoint = 0;	
@@ -70,16 +69,16 @@ public class CheckPoints : MonoBehaviour{
 	}
 	
 	public void FixedUpdate () {
-		CheckPoint obj =  checkPoints[activeCheckPoint];
+		CheckPoint checkPoint =  checkPoints[activeCheckPoint];
 		// A checkpoint entry left as null ends the race.
-		if ((obj.obj == null) || (raceState != 0)) GameOver() ; else {
+		if ((checkPoint.obj == null) || (raceState != 0)) GameOver() ; else {
 		//update checkpoint information in other scripts
 			CarScript2D scriptCarScript = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
 			
 			
-			scriptCarScript.setCheckPoint(obj.obj.transform);
+			scriptCarScript.setCheckPoint(checkPoint.obj.transform);
 			CameraMain scriptCamera = (CameraMain)worldCamera.GetComponent("CameraMain");
-			scriptCamera.setCheckPoint(obj.obj.transform);
+			scriptCamera.setCheckPoint(checkPoint.obj.transform);
 		
 			GameStateScript gss = (GameStateScript)gameState.GetComponent("GameStateScript");
 		
@@ -91,9 +90,9 @@ public class CheckPoints : MonoBehaviour{
 			gss.currentTime = totalTime;
 		
 			//calc current distance to object
-			float distance = Vector3.Distance(obj.obj.transform.position, worldPlayer.position);
+			float distance = Vector3.Distance(checkPoint.obj.transform.position, worldPlayer.position);
 			if(distance < maximumDistance) {
-				obj.obj.renderer.material = materialInactive; 
+				checkPoint.obj.renderer.material = materialInactive; 
 				
 				// Reaching the final checkpoint finishes the lap instead of moving to the next
 				// one.

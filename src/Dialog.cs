@@ -17,9 +17,7 @@ public class Dialog
 		continuePossibility = true;
 		continueText = "Continue";
 		enabled = false;
-		Rect tmpPos;
-		tmpPos = default(Rect);
-		pos = tmpPos;
+		pos = default(Rect);
 		enabledTimes = 0;
 		this.setSize(xs, ys);
 	}
@@ -93,13 +91,13 @@ public class Dialog
 	{
 		if (button != null)
 		{
-			if (UIBuilder.createButton(new Rect(dX, dY, 350, (float)40), button))
+			if (UIBuilder.createButton(new Rect(dX, dY, 350, 40), button))
 			{
 				buttonPressed = true;
 			}
 			dY += 45;
 		}
-		if (continuePossibility && UIBuilder.createButton(new Rect(dX, dY, (float)250, (float)40), continueText))
+		if (continuePossibility && UIBuilder.createButton(new Rect(dX, dY, 250, 40), continueText))
 		{
 			enabled = false;
 		}

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 [Serializable]
-public class DialogFullScreen
-  :
-    Dialog
+public class DialogFullScreen : Dialog
 {
 	public Texture bg;
 	public Texture contentImage;

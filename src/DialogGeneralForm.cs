@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 [Serializable]
-public class DialogGeneralForm
-  :
-    Dialog
+public class DialogGeneralForm : Dialog
 {
 	private string header;
 	private string headerInfo;
@@ -40,25 +38,25 @@ public class DialogGeneralForm
 	{
 		dY += 10;
 		dX += 40;
-		GUI.Label(new Rect(dX, dY, (float)400, (float)40), header, "xlargeText");
+		GUI.Label(new Rect(dX, dY, 400, 40), header, "xlargeText");
 		dY += 60;
 		if (headerInfo != null)
 		{
-			GUI.TextArea(new Rect(dX, dY, (float)400, (float)40), headerInfo);
+			GUI.TextArea(new Rect(dX, dY, 400, 40), headerInfo);
 			dY += 65;
 		}
 		for (int i = 0; i < fields.length; i++)
 		{
 			string contentName = (string)fields[i];
 			string value = (string)values[i];
-			GUI.Label(new Rect(dX, dY, (float)200, (float)35), contentName, "largeText");
-			values[i] = GUI.TextField(new Rect(dX + 170, dY, (float)300, (float)35), value);
+			GUI.Label(new Rect(dX, dY, 200, 35), contentName, "largeText");
+			values[i] = GUI.TextField(new Rect(dX + 170, dY, 300, 35), value);
 			dY += 35;
 		}
 		if (footerInfo != null)
 		{
 			dY += 20;
-			GUI.TextArea(new Rect(dX, dY, (float)400, (float)40), footerInfo);
+			GUI.TextArea(new Rect(dX, dY, 400, 40), footerInfo);
 			dY += 40;
 		}
 		dY += 165 - fields.length * 40;

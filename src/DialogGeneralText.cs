@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 [Serializable]
-public class DialogGeneralText
-  :
-    Dialog
+public class DialogGeneralText : Dialog
 {
 	private string header;
 	private string[] content;
@@ -28,9 +26,9 @@ public class DialogGeneralText
 	{
 		dY += 10;
 		dX += 40;
-		GUI.Label(new Rect(dX, dY, (float)400, (float)40), header, "xlargeText");
+		GUI.Label(new Rect(dX, dY, 400, 40), header, "xlargeText");
 		dY += 80;
-		GUI.TextArea(new Rect(dX, dY, (float)350, (float)200), content[activeTextIndex]);
+		GUI.TextArea(new Rect(dX, dY, 350, 200), content[activeTextIndex]);
 		dY += 200;
 	}
 	public override void Main()

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 [Serializable]
-public class DialogTop5
-  :
-    Dialog
+public class DialogTop5 : Dialog
 {
 	public InGameUIScript ui;
 	private LevelData level;
@@ -18,7 +16,7 @@ public class DialogTop5
 	public override void drawDialogContent()
 	{
 		dY += 10;
-		GUI.Label(new Rect(dX + 120, dY, (float)250, (float)40), level.printableName, "largeText");
+		GUI.Label(new Rect(dX + 120, dY, 250, 40), level.printableName, "largeText");
 		dY += 30;
 		GUI.Label(new Rect(dX + 120, dY + 40, ui.texTop5.width * 0.5f, ui.texTop5.height * 0.5f), ui.texTop5);
 		dY += 100;
@@ -45,10 +43,10 @@ public class DialogTop5
 			}
 			if (name != string.Empty)
 			{
-				GUI.Label(new Rect(dX + 25, dY, (float)200, (float)20), (i + 1) + ".", "LargeText");
-				GUI.Label(new Rect(dX + 280, dY + 2, (float)32, (float)32), ui.texTrucks[cars[i]]);
-				GUI.Label(new Rect(dX + 50, dY, (float)200, (float)20), name, "LargeText");
-				GUI.Label(new Rect(dX + 200, dY, (float)200, (float)20), s, "LargeText");
+				GUI.Label(new Rect(dX + 25, dY, 200, 20), (i + 1) + ".", "LargeText");
+				GUI.Label(new Rect(dX + 280, dY + 2, 32, 32), ui.texTrucks[cars[i]]);
+				GUI.Label(new Rect(dX + 50, dY, 200, 20), name, "LargeText");
+				GUI.Label(new Rect(dX + 200, dY, 200, 20), s, "LargeText");
 			}
 			dY += 30;
 		}
