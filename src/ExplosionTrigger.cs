@@ -22,7 +22,7 @@ public class ExplosionTrigger : MonoBehaviour
         }
         isTriggered = true;
         // The explosion is spawned once, because isTriggered is set before it.
-        var o = Instantiate(explosion, transform.position, transform.rotation);
+        Instantiate(explosion, transform.position, transform.rotation);
         audio.Play();
     }
 }

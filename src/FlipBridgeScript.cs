@@ -17,20 +17,17 @@ public class FlipBridgeScript : MonoBehaviour
 	public void FixedUpdate()
 	{
 		//creates the float that will be passed into the quaternion
-		float NormAmount = Mathf.Sin(flipSpeed*(Time.timeSinceLevelLoad+flipPhase))*flipAmount;
+		float normAmount = Mathf.Sin(flipSpeed*(Time.timeSinceLevelLoad+flipPhase))*flipAmount;
 		
 		//sets values for the rotation based on the inputs
-		float rotationX = flipMult.x*NormAmount;
 		Quaternion rotation = transform.localRotation;
-		rotation.x = rotationX;
+		rotation.x = flipMult.x*normAmount;
 		transform.localRotation = rotation;
-		float rotationY = flipMult.y*NormAmount;
 		rotation = transform.localRotation;
-		rotation.y = rotationY;
+		rotation.y = flipMult.y*normAmount;
 		transform.localRotation = rotation;
-		float rotationZ = flipMult.z*NormAmount;
 		rotation = transform.localRotation;
-		rotation.z = rotationZ;
+		rotation.z = flipMult.z*normAmount;
 		transform.localRotation = rotation;
 	}
 }

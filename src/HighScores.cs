@@ -37,7 +37,6 @@ public class HighScores : MonoBehaviour
 
     public static string getBestResultAsString(int levelId)
     {
-        SavedResult data = savedResults[levelId];
         float time = getBestTime(levelId);
 
         // getBestTime returns 0 when no car has a time, so 0 means "no result".
@@ -74,7 +73,6 @@ public class HighScores : MonoBehaviour
         int levelAmount = GameData.getLevelAmount();
         for (int i = 0; i < levelAmount; i++)
         {
-            SavedResult data = savedResults[i];
             int medal = getBestMedal(i);
             // Any level whose best medal is not code 0 fails the check.
             if (medal != 0) return false;
@@ -87,7 +85,6 @@ public class HighScores : MonoBehaviour
         int levelAmount = GameData.getLevelAmount();
         for (int i = 0; i < levelAmount; i++)
         {
-            SavedResult data = savedResults[i];
             int medal = getBestMedal(i);
             // Code 3 means no medal, so that level still blocks this.
             if (medal >= 3) return false;

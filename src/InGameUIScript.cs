@@ -153,7 +153,6 @@ public class InGameUIScript : MonoBehaviour
 
     public void drawGUIEndResults()
     {
-        Boolean success = true;
         MouseTools.showCursor();
         MenuBuilder.applyScale();
         GUI.skin = skin;
@@ -218,10 +217,6 @@ public class InGameUIScript : MonoBehaviour
         }
 
         initY = initY + 40;
-        int finishTime = GameStateScript.main.resultAmount;
-        string extraInfo;
-        extraInfo = string.Empty;
-
         UIBuilder.createListBg(new Rect(initX, initY, 340, 160));
 
         initY = initY - 20;
@@ -236,12 +231,12 @@ public class InGameUIScript : MonoBehaviour
         {
             float hsTime = highScoreTimes[i];
             string hsName = highScoreNames[i];
-            string hsStallTime = TimeTools.getTimeAsString(hsTime);
+            string hsTimeString = TimeTools.getTimeAsString(hsTime);
             // A time of zero or less marks an empty slot. Its name and time are blanked so no rank
             // number or truck is drawn.
             if (hsTime <= 0)
             {
-                hsStallTime = string.Empty;
+                hsTimeString = string.Empty;
                 hsName = string.Empty;
             }
             else if (hsName == string.Empty)
@@ -259,7 +254,7 @@ public class InGameUIScript : MonoBehaviour
 
             // The name field replaces the name label only in the row where the pending score
             // landed.
-            if ((HighScores.hasPendingHighScore() == success) && (i == HighScores.getPendingHighScorePosition()))
+            if (HighScores.hasPendingHighScore() && (i == HighScores.getPendingHighScorePosition()))
             {
                 // A name saved from an earlier entry is used as the default. Otherwise the field
                 // starts empty, because TextField needs a non-null string.
@@ -285,7 +280,7 @@ public class InGameUIScript : MonoBehaviour
             {
                 GUI.Label(new Rect(initX + 50, initY, 200, 20), hsName, "LargeText");
             }
-            GUI.Label(new Rect(initX + 200, initY, 200, 20), hsStallTime, "LargeText");
+            GUI.Label(new Rect(initX + 200, initY, 200, 20), hsTimeString, "LargeText");
 
             initY = initY + 31;
         }
@@ -299,8 +294,7 @@ public class InGameUIScript : MonoBehaviour
     /// </summary>
     public void checkNameEnterField()
     {
-        Boolean success = true;
-        if ((HighScores.hasPendingHighScore() == success) && (this.inputName != null) && (this.inputName != string.Empty))
+        if (HighScores.hasPendingHighScore() && (this.inputName != null) && (this.inputName != string.Empty))
         {
             HighScores.setPendingHighScoreName(this.inputName);
             InGameUIScript.savedInputName = this.inputName;
@@ -457,7 +451,6 @@ public class InGameUIScript : MonoBehaviour
         // texGo123, which needs entries 0 to 3.
         this.text321Time = 3.9999f;
         this.lastNumber = 4;
-        Boolean success = false;
         gameState.setInStartCountdown(true);
     }
 
@@ -613,8 +606,7 @@ public class InGameUIScript : MonoBehaviour
             Texture medal = this.texMedalsInGame[i];
             GUI.Label(new Rect(initX, initY, medal.width, medal.height), medal);
             Rect rect = new Rect(initX + 5, initY + (medalHeight * 0.7f), 200, 20);
-            string white = string.Empty;
-            UIBuilder.createShadedLabel(rect, white + this.getSecondTimeString(gameState.medalTimes[i]), "LargeText");
+            UIBuilder.createShadedLabel(rect, this.getSecondTimeString(gameState.medalTimes[i]), "LargeText");
             initX = initX + (medalWidth + 10);
         }
 
@@ -626,11 +618,9 @@ public class InGameUIScript : MonoBehaviour
     /// </summary>
     public string getSecondTimeString(float time)
     {
-        int hundredth;
-        hundredth = 0;
         int minutes = (int)(time / 60);
         int seconds = (int)(time % 60);
-        hundredth = (int)(Mathf.Floor((time * 100) % 100));
+        int hundredth = (int)(Mathf.Floor((time * 100) % 100));
 
         string timeString = string.Empty;
         if (minutes > 0)

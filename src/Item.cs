@@ -41,7 +41,7 @@ public class Item : MonoBehaviour
 		isEnabled = false;
 		// The particle burst is optional; the item is still hidden when there is no emitter.
 		ParticleEmitter emitter = (ParticleEmitter)base.GetComponent("ParticleEmitter");
-		if((UnityEngine.Object)emitter != (UnityEngine.Object)null) emitter.Emit();
+		if(emitter != null) emitter.Emit();
 		base.renderer.enabled = false;
 		for (int f = 0; f < disables.Length; f++)
 		{
