@@ -83,7 +83,7 @@ public class MenuBuilder : MonoBehaviour {
 		
 		if(headerBg != null) {
 			// This is the background height when stretched to the full screen width.
-			offsetY = (float)(headerBg.height / (float)headerBg.width) * Screen.width;
+			offsetY = (headerBg.height / (float)headerBg.width) * Screen.width;
 			GUILayout.Label(headerBg, "HeaderLabel");				
 			// Negative space pulls the next label back up to draw over the background.
 			GUILayout.Space(headerBg.height*-1);
@@ -103,7 +103,7 @@ public class MenuBuilder : MonoBehaviour {
 		y -= headerOverflowY;
 		
 		// Without a background, the logo's full-width height takes the background's place.
-		if(headerBg == null) offsetY = (float)(headerImage.height / (float)headerImage.width) * Screen.width;
+		if(headerBg == null) offsetY = (headerImage.height / (float)headerImage.width) * Screen.width;
 		
 		GUILayout.Space(offsetY);
 		y += offsetY;
@@ -147,8 +147,7 @@ public class MenuBuilder : MonoBehaviour {
 	
 	public static bool createButtonLocked(string name) {
 		GUILayout.BeginHorizontal();
-		bool clicked;
-		clicked = GUILayout.Button(string.Empty, "LargeButtonLocked");
+		bool clicked = GUILayout.Button(string.Empty, "LargeButtonLocked");
 		
 		GUILayout.Space(-BUTTON_WIDTH + 30); 
 		createShadedLabel(name, BUTTON_WIDTH, "largeText");
@@ -162,8 +161,7 @@ public class MenuBuilder : MonoBehaviour {
 	
 	public static bool createImageButton(Texture tex, string style, bool clickable) {
 		items++;
-		bool clicked;
-		clicked = GUILayout.Button(tex, style);
+		bool clicked = GUILayout.Button(tex, style);
 		if(clickable) { if(clicked) audioPlayer.playPressSound(); }
 		return clicked;
 	}
@@ -206,9 +204,9 @@ public class MenuBuilder : MonoBehaviour {
 		// Three labels are drawn at the same spot, the two shade styles first, so the plain text
 		// ends up on top.
 		GUILayout.Label(text, elementPrefix + "TopShade", GUILayout.Width((float)size));		
-		GUILayout.Space((float)-(size));
+		GUILayout.Space((float)-size);
 		GUILayout.Label(text, elementPrefix + "BottomShade", GUILayout.Width((float)size));
-		GUILayout.Space((float)-(size));
+		GUILayout.Space((float)-size);
 		GUILayout.Label(text, elementPrefix, GUILayout.Width((float)size));
 		GUILayout.EndHorizontal();
 	}
@@ -229,8 +227,7 @@ public class MenuBuilder : MonoBehaviour {
 	
 	public static bool createSmallButton(string name, string styleName, double offsetX) {
 		GUILayout.BeginHorizontal();
-		bool clicked;
-		clicked = GUILayout.Button(string.Empty, styleName);
+		bool clicked = GUILayout.Button(string.Empty, styleName);
 		if(clicked) audioPlayer.playPressSound();
 		GUILayout.Space((float)offsetX);
 		GUILayout.BeginVertical();
@@ -246,8 +243,7 @@ public class MenuBuilder : MonoBehaviour {
 	}
 	
 	public static bool createSmallButtonLocked(string name) {
-		bool clicked;
-		clicked = GUILayout.Button(string.Empty, "SmallButtonLocked");
+		bool clicked = GUILayout.Button(string.Empty, "SmallButtonLocked");
 		if(clicked) audioPlayer.playPressSound();
 		GUILayout.Space(-31);
 		GUILayout.BeginHorizontal();

@@ -26,19 +26,18 @@ public class MissionCarCrash : MonoBehaviour
 
     public void FixedUpdate()
     {
-        var c = (CarScript) worldPlayer.GetComponent("CarScript");
-        var o = (GameStateScript) gameState.GetComponent("GameStateScript");
+        var car = (CarScript) worldPlayer.GetComponent("CarScript");
         GUIInstance.text = "Crashed: " + GameStateScript.main.playerCrashedCars + "/" + maxCrashAmount;
         timeLeft -= Time.fixedDeltaTime;
         // Both ending conditions are checked every physics step, so gameOver(4) is called again on
         // each step after the mission ends.
         if ((timeLeft <= 0) || (GameStateScript.main.playerCrashedCars >= maxCrashAmount))
         {
-            c.gameOver(4);
-            var blurScript = (GrayscaleEffect) worldCamera.GetComponent(typeof(GrayscaleEffect));
-            if (blurScript != null)
+            car.gameOver(4);
+            var effect = (GrayscaleEffect) worldCamera.GetComponent(typeof(GrayscaleEffect));
+            if (effect != null)
             {
-                blurScript.enabled = true;
+                effect.enabled = true;
             }
         }
         else

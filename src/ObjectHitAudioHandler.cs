@@ -40,23 +40,23 @@ public class ObjectHitAudioHandler : MonoBehaviour
 				if (impactForce > MAXIMUM_IMPACT_FORCE) impactForce = MAXIMUM_IMPACT_FORCE;
 				
 				// An impact of 8.5 gives 0.5 of the spread and a volume of 0.7.
-				float percentageOfSpreadC = (impactForce - MINIMUM_IMPACT_FORCE)/IMPACT_FORCE_SPREAD;
+				float percentageOfSpread = (impactForce - MINIMUM_IMPACT_FORCE)/IMPACT_FORCE_SPREAD;
 				
 				//Setup play volume of sound
-				float percentageOfSpreadV = percentageOfSpreadC * VOLUME_SPREAD + VOLUME_AT_MINIMUM;
+				float volume = percentageOfSpread * VOLUME_SPREAD + VOLUME_AT_MINIMUM;
 				
 				//Pick sound
-				AudioClip choosenSound = getSound(percentageOfSpreadC);
+				AudioClip chosenSound = getSound(percentageOfSpread);
 				
 				if (Time.time - lastSoundPlayed > MAX_PLAY_REPEAT)
 				{
 					//Play sound
-					OneShotAudio.Play(choosenSound, col.contacts[0].point, percentageOfSpreadV, 0.05f);
+					OneShotAudio.Play(chosenSound, col.contacts[0].point, volume, 0.05f);
 					lastSoundPlayed = Time.time;
 					playCount++;
 					pendingSounds++;
 					
-					Invoke("soundPlayed", choosenSound.length);
+					Invoke("soundPlayed", chosenSound.length);
 				}
 			}			
 		}

@@ -11,10 +11,9 @@ public class PosZForcer : MonoBehaviour
 	/// </summary>
 	public void FixedUpdate()
 	{
-		float tempZ = pos.position.z;
-		Vector3 tempPos2 = base.transform.position;
-		tempPos2.z = tempZ;
-		base.transform.position = tempPos2;
+		Vector3 position = base.transform.position;
+		position.z = pos.position.z;
+		base.transform.position = position;
 	}
 
 }

@@ -30,8 +30,8 @@ public class PraiseScript : MonoBehaviour
         // The praise type is 1-based, so type 1 maps to texPraises[0] and type 0 has no texture.
         currentTexture = texPraises[type - 1];
         startTime = Time.time;
-        var o = (GameStateScript) GetComponent(typeof(GameStateScript));
-        o.announcer.playSound(o.announcer.praiseSound);
+        var gameState = (GameStateScript) GetComponent(typeof(GameStateScript));
+        gameState.announcer.playSound(gameState.announcer.praiseSound);
     }
 
     public void OnGUI()
@@ -41,16 +41,16 @@ public class PraiseScript : MonoBehaviour
             // Each praise stays on screen for one second, after which the texture is cleared.
             if (Time.time - startTime < 1)
             {
-                var o = (GameStateScript) GetComponent(typeof(GameStateScript));
-                if (!o.isInGame())
+                var gameState = (GameStateScript) GetComponent(typeof(GameStateScript));
+                if (!gameState.isInGame())
                 {
                     return;
                 }
-                carscript = o.getCar();
-                var a = carscript.myRigidBody.position;
-                a.y += 5;
-                a.x += 5;
-                var v = cam.WorldToScreenPoint(a);
+                carscript = gameState.getCar();
+                var praisePos = carscript.myRigidBody.position;
+                praisePos.y += 5;
+                praisePos.x += 5;
+                var v = cam.WorldToScreenPoint(praisePos);
                 // Shifting by one bit halves the texture size, which centres it on the projected
                 // point; screen y is flipped because GUI y runs downward.
                 GUI.Label(new Rect(v.x - (currentTexture.width >> 1), Screen.height - v.y - (currentTexture.height >> 1), currentTexture.width, currentTexture.height), currentTexture);
@@ -64,12 +64,12 @@ public class PraiseScript : MonoBehaviour
 
     public void FixedUpdate()
     {
-        var o = (GameStateScript) GetComponent(typeof(GameStateScript));
-        if (!o.isInGame())
+        var gameState = (GameStateScript) GetComponent(typeof(GameStateScript));
+        if (!gameState.isInGame())
         {
             return;
         }
-        carscript = o.getCar();
+        carscript = gameState.getCar();
         // Speed praise repeats at most every five seconds, because startTime is reset by any
         // praise.
         if ((carscript.myRigidBody.velocity.magnitude > speedForPraise) && (Time.time - startTime >= 5))
@@ -93,9 +93,9 @@ public class PraiseScript : MonoBehaviour
         }
         else
         {
-            var v = carscript.myRigidBody.transform.TransformDirection(Vector3.forward);
+            var forward = carscript.myRigidBody.transform.TransformDirection(Vector3.forward);
             // Heading in the x/y plane, mapped into the range from 0 to 2π.
-            var rot = Mathf.Atan2(v.x, v.y);
+            var rot = Mathf.Atan2(forward.x, forward.y);
             if (rot < 0)
             {
                 rot += Mathf.PI * 2;
@@ -120,11 +120,11 @@ public class PraiseScript : MonoBehaviour
                 airRotation += dist;
                 // Half a turn in the air (π) already counts as a flip; a positive sum is a front
                 // flip.
-                if (airRotation >= Mathf.PI * 1)
+                if (airRotation >= Mathf.PI)
                 {
                     hasFlip = PRAISE_TYPE_FRONTFLIP;
                 }
-                else if (airRotation <= (Mathf.PI * -1) * 1)
+                else if (airRotation <= -Mathf.PI)
                 {
                     hasFlip = PRAISE_TYPE_BACKFLIP;
                 }

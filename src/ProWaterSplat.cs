@@ -12,8 +12,8 @@ public class ProWaterSplat : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        var v = other.transform.position;
-        v.y = transform.position.y;
-        var o = Instantiate(splat, v, Quaternion.identity);
+        var splatPos = other.transform.position;
+        splatPos.y = transform.position.y;
+        Instantiate(splat, splatPos, Quaternion.identity);
     }
 }
