@@ -48,8 +48,8 @@ public class RopeRenderer : MonoBehaviour
 		//					If there is no car script, the positions are only taken from the nodes
 		if (carScript != null)
 		{
-			FixedJoint j = (FixedJoint)nodes[0].GetComponent("FixedJoint");
-			j.connectedBody = carScript.myRigidBody;
+			FixedJoint joint = (FixedJoint)nodes[0].GetComponent("FixedJoint");
+			joint.connectedBody = carScript.myRigidBody;
 			points[0] = nodes[0].position;
 			points[1] = nodes[1].position;
 			points[2] = nodes[2].position;

@@ -39,8 +39,7 @@ public class SetupMenuHandler : AbstractMenuHandler {
 		// Negative space overlays the following controls on the box.
 		GUILayout.Space(bgHeight*-1);
 		
-		float newValue;
-		newValue = (float)MenuBuilder.createHorizontalSlider("Master Volume:", mainVolume);
+		float newValue = (float)MenuBuilder.createHorizontalSlider("Master Volume:", mainVolume);
 		if(newValue != -1) {
 			mainVolume = newValue;
 			MasterVolume.setVolume(newValue);
@@ -94,8 +93,7 @@ public class SetupMenuHandler : AbstractMenuHandler {
 
 		
 		
-		string newVal = null;
-		newVal = MenuBuilder.createTextField("Unlock extra features:", extraFeatureCode, 25);
+		string newVal = MenuBuilder.createTextField("Unlock extra features:", extraFeatureCode, 25);
 		if(newVal != null) {
 			extraFeatureCode = newVal; // save new string value
 			

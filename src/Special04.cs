@@ -9,11 +9,11 @@ using UnityEngine;
 public class Special04 : MonoBehaviour
 {
     private bool isTriggered = false;
-    private bool isenabled = false;
+    private bool isEnabled = false;
 
     public void FixedUpdate()
     {
-        if (!isenabled)
+        if (!isEnabled)
         {
             return;
         }
@@ -26,7 +26,7 @@ public class Special04 : MonoBehaviour
         {
             if (contact.otherCollider.name == "BR")
             {
-                isenabled = true;
+                isEnabled = true;
             }
         }
     }
@@ -37,7 +37,7 @@ public class Special04 : MonoBehaviour
         // match for the force to stop.
         if (collision.transform.name == "BR")
         {
-            isenabled = false;
+            isEnabled = false;
         }
     }
 }

@@ -12,13 +12,11 @@ public class Special05 : MonoBehaviour
     public void FixedUpdate()
     {
         transform.position = cam.transform.position;
-        var yPos = transform.position.y + 8;
         var pos = transform.position;
-        pos.y = yPos;
+        pos.y += 8;
         transform.position = pos;
-        var zPos = transform.position.z - 14;
-        var pos2 = transform.position;
-        pos2.z = zPos;
-        transform.position = pos2;
+        pos = transform.position;
+        pos.z -= 14;
+        transform.position = pos;
     }
 }

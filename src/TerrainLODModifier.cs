@@ -15,8 +15,7 @@ public class TerrainLODModifier : MonoBehaviour
     {
         if (Application.isEditor)
         {
-            int n1 = LODUpdateCounter++;
-            if ((n1 % 100) == 0)
+            if ((LODUpdateCounter++ % 100) == 0)
             {
                 setLOD();
             }
@@ -30,7 +29,7 @@ public class TerrainLODModifier : MonoBehaviour
 
     public void setLOD()
     {
-        var o = (Terrain) GetComponent(typeof(Terrain));
+        var terrain = (Terrain) GetComponent(typeof(Terrain));
         // The defaults of 0, 50 and 2000 stay in use for any level not listed.
         int lod = 0;
         float maxError = 50;
@@ -71,8 +70,8 @@ public class TerrainLODModifier : MonoBehaviour
             maxError = 60;
             distance = 1200;
         }
-        o.heightmapMaximumLOD = lod;
-        o.heightmapPixelError = maxError;
-        o.basemapDistance = distance;
+        terrain.heightmapMaximumLOD = lod;
+        terrain.heightmapPixelError = maxError;
+        terrain.basemapDistance = distance;
     }
 }

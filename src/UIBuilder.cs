@@ -10,8 +10,7 @@ public class UIBuilder : MonoBehaviour {
 	public static UIAudioPlayer audioPlayer;
 	
 	public static bool createButton(Rect place, string name) {
-		bool clicked;
-		clicked = GUI.Button(place, string.Empty);
+		bool clicked = GUI.Button(place, string.Empty);
 		// This shifts the label 30 px right and 5 px up so it sits on the button drawn at the same
 		// rect.
 		place.x += 30;
@@ -25,9 +24,7 @@ public class UIBuilder : MonoBehaviour {
 	}
 	
 	public static bool createImageButton(Rect place, Texture tex, string style, bool clickable) {
-		bool clicked;
-		clicked = GUI.Button(place, tex, style);
-		return clicked;
+		return GUI.Button(place, tex, style);
 	}
 	
 	public static void createListBg(Rect place) {

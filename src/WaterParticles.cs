@@ -23,9 +23,8 @@ public class WaterParticles : MonoBehaviour
         }
         transform.position = cam.body.transform.position;
         // The small 0.001 offset sets the emitter just above the water plane.
-        var yPos = waterLevel + 0.001f;
         var pos = transform.position;
-        pos.y = yPos;
+        pos.y = waterLevel + 0.001f;
         transform.position = pos;
     }
 }
