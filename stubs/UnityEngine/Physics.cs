@@ -157,14 +157,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.rigidbody; } }
 	}
 
-	public struct WheelHit
-	{
-		public Vector3 point;
-		public Vector3 normal;
-		public float force;
-		public Collider collider;
-	}
-
 	public struct RaycastHit
 	{
 		public Vector3 point;

@@ -18,11 +18,6 @@ namespace Boo.Lang.Runtime
 			return lhs + ToText(rhs);
 		}
 
-		public static string op_Addition(object lhs, string rhs)
-		{
-			return ToText(lhs) + rhs;
-		}
-
 		// Numbers print in invariant culture with the shortest form, so 1.0 reads "1".
 		private static string ToText(object value)
 		{
