@@ -50,10 +50,10 @@ public class PraiseScript : MonoBehaviour
                 var praisePos = carscript.myRigidBody.position;
                 praisePos.y += 5;
                 praisePos.x += 5;
-                var v = cam.WorldToScreenPoint(praisePos);
+                var screenPos = cam.WorldToScreenPoint(praisePos);
                 // Shifting by one bit halves the texture size, which centres it on the projected
                 // point; screen y is flipped because GUI y runs downward.
-                GUI.Label(new Rect(v.x - (currentTexture.width >> 1), Screen.height - v.y - (currentTexture.height >> 1), currentTexture.width, currentTexture.height), currentTexture);
+                GUI.Label(new Rect(screenPos.x - (currentTexture.width >> 1), Screen.height - screenPos.y - (currentTexture.height >> 1), currentTexture.width, currentTexture.height), currentTexture);
             }
             else
             {
